@@ -69,7 +69,7 @@ public class CreateModal : MonoBehaviour
 	/// </summary>
 	public void Modal (bool nativeResolution, bool showAd = false, float width = 85, float height = 75, float yOffset = 5, UnityAction action = null)
 	{
-		if (overview != null && overview.gameState == State.playing) 
+		if (overview != null && overview.gameState == GameState.running) 
 		{
 			overview.Pause();
 		}

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
 using b3Framework;
 
 /// <summary>

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
 using b3Framework;
-using Soomla.Store;
 
 public class PlayerCollider : MonoBehaviour {
 
@@ -169,7 +166,7 @@ public class PlayerCollider : MonoBehaviour {
 		invulnerable = true;
 		while(timer > 0)
 		{
-			if(overview.gameState == States.u_running && overview.gameSpeed > 0)
+			if(overview.gameState == GameState.running && overview.gameSpeed > 0)
 			{
 				// Each 0.25 s tick takes away the tick and the frame time, so invulnerableTime of
 				// 2 ends after about 7 ticks.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using b3Framework;
 using System;
-using Soomla.Store;
 
 /// <summary>
 /// Spins the two linked characters around a shared centre while a direction button is held, and
@@ -306,7 +305,7 @@ public class PlayerController : MonoBehaviour {
 	void FixedUpdate()
 	{
 
-		if (overview.gameState == States.u_running) {
+		if (overview.gameState == GameState.running) {
 			if (CWDown) {
 					Rotate (new Vector3 (0, 0, -1));
 			} else if (CCWDown) {

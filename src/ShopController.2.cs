@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using b3Framework;
-using b3Framework.Gameflow;
 
 public class ShopController : MonoBehaviour {
     // Script Variables

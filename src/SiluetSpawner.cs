@@ -1,6 +1,4 @@
 using UnityEngine;
-using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
 using b3Framework;
 
 /// <summary>
@@ -58,7 +56,7 @@ public class SiluetSpawner : MonoBehaviour {
 	}
 
 	void Update () {
-		if(overview.gameState == States.u_running)
+		if(overview.gameState == GameState.running)
 		{
 			for(int i = 0; i < numTopClones; i++)
 			{

@@ -1,0 +1,1 @@
+public enum TriggerType { none, collectable, obstacle, movable, lights, environment, speed };

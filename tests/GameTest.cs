@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts each test from a clean engine with its saved data in a new temporary folder, and drives
+/// the game through the start program's commands.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	protected readonly string DataFolder = Directory.CreateTempSubdirectory().FullName;
+
+	protected GameTest()
+	{
+		Engine.Reset();
+		Application.persistentDataPath = DataFolder;
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		AppStore.TestPays = false;
+		Advertisement.NextResult = ShowResult.Finished;
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		Directory.Delete(DataFolder, true);
+	}
+
+	/// <summary>Runs the commands and answers what they printed.</summary>
+	protected static string Run(params string[] commands)
+	{
+		StringWriter output = new StringWriter();
+		foreach (string c in commands) Program.Run(c, output);
+		return output.ToString();
+	}
+
+	/// <summary>Starts the game and waits until the title screen shows.</summary>
+	protected static void Boot()
+	{
+		Program.Start();
+		Run("wait 4");
+	}
+
+	protected static void ToLevelSelect()
+	{
+		Boot();
+		Run("tap InvisibleStartButton", "wait 1");
+	}
+
+	protected static T Find<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
+
+	protected static string Text(string path) { return Find<tk2dTextMesh>(path).text; }
+
+	protected static void NoErrors() { Assert.Empty(Engine.Errors); }
+}
