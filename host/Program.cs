@@ -72,19 +72,16 @@ public static class Program
 		Engine.Step();
 	}
 
-	/// <summary>The touchable item at a path of object names, or the button with that caption in the
-	/// open dialog.</summary>
+	/// <summary>The button with that caption in the open dialog, or the touchable item at a path of
+	/// object names.</summary>
 	public static tk2dUIItem FindItem(string path)
 	{
-		GameObject go = GameObject.Find(path);
-		if (go == null)
-		{
-			GameObject dialog = GameObject.Find("DialogBox(Clone)");
-			if (dialog != null)
-				go = dialog.GetComponentsInChildren<tk2dUIItem>()
-					.Where(i => i.GetComponentsInChildren<tk2dTextMesh>().Any(t => t.text == path))
-					.Select(i => i.gameObject).LastOrDefault();
-		}
+		GameObject go = null, dialog = GameObject.Find("DialogBox(Clone)");
+		if (dialog != null && dialog.GetComponent<b3Panel>().isVisible)
+			go = dialog.GetComponentsInChildren<tk2dUIItem>()
+				.Where(i => i.GetComponentsInChildren<tk2dTextMesh>().Any(t => t.text == path))
+				.Select(i => i.gameObject).LastOrDefault();
+		go = go ?? GameObject.Find(path);
 		for (Transform t = go == null ? null : go.transform; t != null; t = t.parent)
 		{
 			tk2dUIItem item = t.GetComponent<tk2dUIItem>();
@@ -108,7 +105,8 @@ public static class Program
 		Camera camera = Camera.main;
 		foreach (tk2dTextMesh text in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>())
 		{
-			if (text.text == string.Empty || camera != null && !InView(text.transform.position, camera.transform.position)) continue;
+			Vector3 scale = text.transform.lossyScale;
+			if (text.text == string.Empty || scale.x == 0 || scale.y == 0 || camera != null && !InView(text.transform.position, camera.transform.position)) continue;
 			output.WriteLine(PathOf(text.transform) + ": " + text.text.Replace("\n", " ") + (text.color.a == 0 ? " (hidden)" : ""));
 		}
 	}

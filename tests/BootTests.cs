@@ -53,6 +53,7 @@ public class BootTests : GameTest
 		Assert.Contains("music: JetSpin_Hustle_Menu_Theme", screen);
 		Assert.Contains("LevelSelect/LevelScroller/Levels/Level 1/Title: Checkpoint 1", screen);
 		Assert.Equal(online, screen.Contains("FreeCoins/ButtonGraphic/Text: Free Coins"));
+		Assert.NotNull(GameObject.Find("LevelSelect/GoToShopButton/ButtonGraphic/New"));
 		NoErrors();
 	}
 }

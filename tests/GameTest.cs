@@ -50,6 +50,14 @@ public abstract class GameTest : IDisposable
 		Run("tap InvisibleStartButton", "wait 1");
 	}
 
+	/// <summary>Boots once to make the profile, changes it, and starts the engine again.</summary>
+	protected static void Profile(Action change)
+	{
+		Boot();
+		change();
+		Engine.Reset();
+	}
+
 	protected static T Find<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
 
 	protected static string Text(string path) { return Find<tk2dTextMesh>(path).text; }

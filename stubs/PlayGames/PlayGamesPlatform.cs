@@ -32,7 +32,8 @@ namespace GooglePlayGames
 		LocalUser user = new LocalUser();
 		/// <summary>Scores reported per board, in order.</summary>
 		public Dictionary<string, List<long>> Scores = new Dictionary<string, List<long>>();
-		public Dictionary<string, double> Progress = new Dictionary<string, double>();
+		/// <summary>Achievement progress reported while signed in, as "id:progress", in order.</summary>
+		public List<string> Progress = new List<string>();
 		public int AchievementsShown, LeaderboardShown;
 
 		/// <summary>Installs a platform as the active one, keeping the one already installed.</summary>
@@ -53,7 +54,7 @@ namespace GooglePlayGames
 
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
-			if (user.authenticated) Progress[achievementID] = progress;
+			if (user.authenticated) Progress.Add(achievementID + ":" + progress);
 			callback(user.authenticated);
 		}
 

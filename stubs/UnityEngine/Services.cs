@@ -55,7 +55,9 @@ namespace UnityEngine
 		internal static void BuildScene(string name)
 		{
 			if (name.StartsWith("!")) { name = name.Substring(1); Engine.UnloadScene(); }
-			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(ScenesFolder, name + ".json"))))
+			string file = Path.Combine(ScenesFolder, name + ".json");
+			if (!File.Exists(file)) { Debug.LogError("Scene '" + name + "' couldn't be loaded"); return; }
+			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
 				ObjectTree.Build(doc.RootElement.GetProperty("roots").EnumerateArray().ToList(), false);
 			loadedLevelName = name;
 		}
