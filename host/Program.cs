@@ -106,13 +106,21 @@ public static class Program
 		foreach (tk2dTextMesh text in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>())
 		{
 			Vector3 scale = text.transform.lossyScale;
-			if (text.text == string.Empty || scale.x == 0 || scale.y == 0 || camera != null && !InView(text.transform.position, camera.transform.position)) continue;
+			if (text.text == string.Empty || scale.x == 0 || scale.y == 0 || camera != null && !InView(text.transform, camera.transform.position)) continue;
 			output.WriteLine(PathOf(text.transform) + ": " + text.text.Replace("\n", " ") + (text.color.a == 0 ? " (hidden)" : ""));
 		}
 	}
 
-	static bool InView(Vector3 p, Vector3 camera)
+	/// <summary>Within the camera's view and the visible part of any scrolled area around it.</summary>
+	static bool InView(Transform text, Vector3 camera)
 	{
+		Vector3 p = text.position;
+		for (Transform t = text; t != null; t = t.parent)
+		{
+			tk2dUIScrollableArea area = t.GetComponent<tk2dUIScrollableArea>();
+			bool x = area != null && area.scrollAxes == tk2dUIScrollableArea.Axes.XAxis;
+			if (area != null && Math.Abs(x ? p.x - t.position.x : p.y - t.position.y) > area.VisibleAreaLength / 2) return false;
+		}
 		float w = tk2dCamera.Instance == null ? UnityEngine.Screen.width : tk2dCamera.Instance.nativeResolutionWidth;
 		float h = tk2dCamera.Instance == null ? UnityEngine.Screen.height : tk2dCamera.Instance.nativeResolutionHeight;
 		return Math.Abs(p.x - camera.x) <= w / 2 && Math.Abs(p.y - camera.y) <= h / 2;

@@ -300,7 +300,7 @@ public class ShopController : MonoBehaviour {
             }
         }
 
-        btn.SetAction(temp);
+        btn.SetAction(temp, true);
     }
 
     private void PurchaseUsingCoins(ShopItem shopItem, ShopButton btn, int i) {

@@ -117,9 +117,11 @@ public class tk2dUIItem : MonoBehaviour
 		Release();
 	}
 
+	/// <summary>What a handler throws is logged, and the input goes on.</summary>
 	void Raise(Action e, string method)
 	{
-		if (e != null) e();
+		try { if (e != null) e(); }
+		catch (Exception x) { Debug.LogException(x); }
 		if (sendMessageTarget != null && !string.IsNullOrEmpty(method))
 			sendMessageTarget.SendMessage(method, this, SendMessageOptions.RequireReceiver);
 	}
