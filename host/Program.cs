@@ -95,7 +95,7 @@ public static class Program
 	/// active text mesh in view as "path: text".</summary>
 	static void PrintScreen(TextWriter output)
 	{
-		output.WriteLine("screen: " + b3Screen.CurrentScreen());
+		output.WriteLine("screen: " + (ScreenShown() ? b3Screen.CurrentScreen() : Application.loadedLevelName));
 		GameObject dialog = GameObject.Find("DialogBox(Clone)");
 		if (dialog != null && dialog.GetComponent<b3Panel>().isVisible)
 			output.WriteLine("dialog: " + dialog.transform.Find("Title").GetComponent<tk2dTextMesh>().text);
@@ -109,6 +109,13 @@ public static class Program
 			if (text.text == string.Empty || scale.x == 0 || scale.y == 0 || camera != null && !InView(text.transform, camera.transform.position)) continue;
 			output.WriteLine(PathOf(text.transform) + ": " + text.text.Replace("\n", " ") + (text.color.a == 0 ? " (hidden)" : ""));
 		}
+	}
+
+	/// <summary>Whether the current screen is still there; the scenes without screens show none.</summary>
+	static bool ScreenShown()
+	{
+		try { return b3Screen.get(b3Screen.CurrentScreen()) != null; }
+		catch (Exception) { return false; }
 	}
 
 	/// <summary>Within the camera's view and the visible part of any scrolled area around it.</summary>

@@ -48,6 +48,7 @@ public class CheckpointProperties : MonoBehaviour
 
 			if(LevelOverview.revived == 0)
 			{
+				GameData.TotalSingleLifeGameCompletes += 1;
 				Achievements.ImpossibleCompletedGame();
 			}
 

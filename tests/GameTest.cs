@@ -21,6 +21,9 @@ public abstract class GameTest : IDisposable
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		AppStore.TestPays = false;
 		Advertisement.NextResult = ShowResult.Finished;
+		// The game's own counters start at zero in a new process.
+		LevelOverview.collectedCoins = LevelOverview.distance = LevelOverview.revived = LevelOverview.numCollisions = 0;
+		PowerItemManager.shuttersOpen = false;
 	}
 
 	public void Dispose()

@@ -95,6 +95,7 @@ namespace UnityEngine
 				if (GetComponent(r.type) == null) Attach(r.type);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
+			ObjectTree.SerializedDefaults(c);
 			components.Add(c);
 			return c;
 		}

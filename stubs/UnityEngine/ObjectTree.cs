@@ -212,6 +212,23 @@ namespace UnityEngine
 			return go;
 		}
 
+		/// <summary>As the engine's serialiser does, a serialised string, array, list or [Serializable]
+		/// class left null starts empty.</summary>
+		internal static void SerializedDefaults(object o)
+		{
+			for (Type t = o.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(Fields))
+				{
+					if (f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(o) != null) continue;
+					Type ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(o, string.Empty);
+					else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+					else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null)
+						f.SetValue(o, Activator.CreateInstance(ft));
+				}
+		}
+
 		static readonly object Skip = new object();
 
 		/// <summary>Copies what the engine would serialise: public fields and [SerializeField] ones.</summary>
