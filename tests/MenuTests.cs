@@ -113,6 +113,8 @@ public class MenuTests : GameTest
 		Assert.Equal(speed, b3Core.gameSpeed);
 		Assert.Equal(row == 3 ? 26148 : 0, GameData.StartPos);
 		Assert.Contains("screen: " + scene, b3Analytics.googleAnalytics.hits);
+		Assert.Equal(scene, Application.loadedLevelName);
+		NoErrors();
 	}
 
 	[Fact]
