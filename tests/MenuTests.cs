@@ -97,12 +97,12 @@ public class MenuTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(3, "Level", 1.390f)]
+	[InlineData(2, "Level", 1.382f)]
 	[InlineData(0, "IntroSequence", 1.380f)]
 	[InlineData(16, "EndSequence", 1.380f)]
 	public void PlayingARowClosesTheShuttersAndLoadsItsScene(int row, string scene, float speed)
 	{
-		Profile(() => { GameData.LevelState(row, "Playable"); GameData.Checkpoint(3, 26148); });
+		Profile(() => { GameData.LevelState(row, "Playable"); GameData.Checkpoint(2, 3549); });
 		ToLevelSelect();
 
 		Run("tap " + Rows + row + "/LevelButton");
@@ -111,7 +111,7 @@ public class MenuTests : GameTest
 
 		Assert.Null(GameObject.Find("MMOverview"));
 		Assert.Equal(speed, b3Core.gameSpeed);
-		Assert.Equal(row == 3 ? 26148 : 0, GameData.StartPos);
+		Assert.Equal(row == 2 ? 3549 : 0, GameData.StartPos);
 		Assert.Contains("screen: " + scene, b3Analytics.googleAnalytics.hits);
 		Assert.Equal(scene, Application.loadedLevelName);
 		NoErrors();
