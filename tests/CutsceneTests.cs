@@ -45,7 +45,9 @@ public class CutsceneTests : GameTest
 		Run("wait 2");
 		Assert.True(Find<b3Framework.b3Panel>("Level/Dimmer").isVisible);
 		Assert.True(Find<TutorialCharRotate>("Level/Tutorial Overlays/Overlay/Tutorial Players").play);
-		Assert.True(Find<PressureAnimator>("Level/Tutorial Overlays/Overlay/Pressure Right").enabled);
+		Assert.True(Find<tk2dSprite>("Level/Tutorial Overlays/Overlay/Pressure Right").color.a < 1);
+		Assert.NotEqual(0, GameObject.Find("Level/Tutorial Overlays/Overlay/Thumb Right").transform.localRotation.eulerAngles.z);
+		Assert.NotEqual(0, GameObject.Find("Level/Tutorial Overlays/Overlay/Tutorial Players").transform.localRotation.eulerAngles.z);
 		Assert.InRange(X, 750, 800);
 
 		Run("wait 8");

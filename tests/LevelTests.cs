@@ -141,6 +141,8 @@ public class LevelTests : GameTest
 		Assert.NotEqual(Vector2.zero, crate.GetComponent<Rigidbody2D>().velocity);
 		Assert.False(crate.GetComponent<BoxCollider2D>().enabled);
 		Assert.True(crate.GetComponent<SpriteChanger>().enabled);
+		Run("wait 0.2");
+		Assert.Equal("Crate_Broken_2", crate.GetComponent<tk2dSprite>().spriteName);
 		NoErrors();
 	}
 

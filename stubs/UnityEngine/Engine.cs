@@ -51,6 +51,8 @@ namespace UnityEngine
 
 		/// <summary>Every error and exception logged while running, for the tests to read.</summary>
 		public static List<string> Errors = new List<string>();
+		/// <summary>Every plain message logged while running.</summary>
+		public static List<string> Logs = new List<string>();
 
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool QuitRequested;
@@ -78,7 +80,7 @@ namespace UnityEngine
 			foreach (GameObject g in AllObjects().ToList())
 				foreach (Transform t in g.transform.Subtree()) { t.gameObject.destroyed = true; foreach (Component c in t.gameObject.components) c.destroyed = true; }
 			roots.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear(); behaviours.Clear(); loads.Clear(); later.Clear();
-			Errors.Clear();
+			Errors.Clear(); Logs.Clear();
 			time = 0; frame = 0; QuitRequested = false;
 			Time.deltaTime = 0; Time.timeScale = 1;
 			Input.Clear();

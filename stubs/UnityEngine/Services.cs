@@ -100,8 +100,8 @@ namespace UnityEngine
 		/// <summary>Set to see b3Log's and the engine's messages on the error stream.</summary>
 		public static bool Verbose = Environment.GetEnvironmentVariable("ENGINE_LOG") == "1";
 
-		public static void Log(object message) { Write("Log", message); }
-		public static void Log(object message, Object context) { Write("Log", message); }
+		public static void Log(object message) { Engine.Logs.Add("" + message); Write("Log", message); }
+		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Write("Warning", message); }
 		public static void LogWarning(object message, Object context) { Write("Warning", message); }
 		public static void LogError(object message) { Engine.Errors.Add("" + message); Write("Error", message); }
