@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
@@ -21,9 +22,11 @@ public abstract class GameTest : IDisposable
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		AppStore.TestPays = false;
 		Advertisement.NextResult = ShowResult.Finished;
-		// The game's own counters start at zero in a new process.
+		// The game's own statics start empty in a new process.
 		LevelOverview.collectedCoins = LevelOverview.distance = LevelOverview.revived = LevelOverview.numCollisions = 0;
 		PowerItemManager.shuttersOpen = false;
+		foreach (string audio in new[] { "loopedSFX", "cachedClips", "volumeSource" })
+			((System.Collections.IDictionary)typeof(b3Framework.b3Audio).GetField(audio, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 	}
 
 	public void Dispose()
