@@ -46,8 +46,8 @@ public class CutsceneTests : GameTest
 		Assert.True(Find<b3Framework.b3Panel>("Level/Dimmer").isVisible);
 		Assert.True(Find<TutorialCharRotate>("Level/Tutorial Overlays/Overlay/Tutorial Players").play);
 		Assert.True(Find<tk2dSprite>("Level/Tutorial Overlays/Overlay/Pressure Right").color.a < 1);
-		Assert.NotEqual(0, GameObject.Find("Level/Tutorial Overlays/Overlay/Thumb Right").transform.localRotation.eulerAngles.z);
-		Assert.NotEqual(0, GameObject.Find("Level/Tutorial Overlays/Overlay/Tutorial Players").transform.localRotation.eulerAngles.z);
+		Assert.NotEqual(Quaternion.identity, GameObject.Find("Level/Tutorial Overlays/Overlay/Thumb Right").transform.localRotation);
+		Assert.NotEqual(Quaternion.identity, GameObject.Find("Level/Tutorial Overlays/Overlay/Tutorial Players").transform.localRotation);
 		Assert.InRange(X, 750, 800);
 
 		Run("wait 8");

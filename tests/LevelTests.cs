@@ -86,7 +86,7 @@ public class LevelTests : GameTest
 		Run("tap Play", "press Player&Cam/CW", "wait 0.5");
 
 		Assert.True(GameObject.Find("Player&Cam/Player/player1/left_flame").activeSelf);
-		Assert.NotEqual(0, GameObject.Find("Player&Cam/Blue_Circle_glowIER").transform.localRotation.eulerAngles.z);
+		Assert.NotEqual(Quaternion.identity, GameObject.Find("Player&Cam/Blue_Circle_glowIER").transform.localRotation);
 		Assert.Equal(120, GameObject.Find("Player&Cam/Player/player1").transform.localPosition.magnitude, 1);
 
 		Run("release Player&Cam/CW");

@@ -46,7 +46,7 @@ public class SmallBehaviourTests : GameTest
 
 		Run("wait 1");
 
-		Assert.NotEqual(0, planet.localRotation.eulerAngles.z);
+		Assert.NotEqual(Quaternion.identity, planet.localRotation);
 		Assert.NotEqual(at, asteroid.position);
 
 		Engine.Reset();

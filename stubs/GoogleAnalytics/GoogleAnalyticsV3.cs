@@ -7,7 +7,7 @@ public class EventHitBuilder { }
 
 public class GoogleAnalyticsV3 : MonoBehaviour
 {
-	public enum DebugMode { ERROR, WARNING, INFO, VERBOSE }
+	public enum DebugMode { ERROR }
 
 	public string androidTrackingCode, IOSTrackingCode, otherTrackingCode, productName, bundleIdentifier, bundleVersion;
 	public int dispatchPeriod, sampleFrequency;

@@ -97,15 +97,6 @@ namespace UnityEngine
 			float s = (float)Math.Sin(h);
 			return new Quaternion(ax * s, ay * s, az * s, (float)Math.Cos(h));
 		}
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				// Good for the plane rotations a 2D game makes; x and y are read the same way.
-				float ez = (float)(Math.Atan2(2 * (w * z + x * y), 1 - 2 * (y * y + z * z)) * 180 / Math.PI);
-				return new Vector3(0, 0, ez < 0 ? ez + 360 : ez);
-			}
-		}
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{

@@ -16,7 +16,7 @@ namespace UnityEngine
 		public static float timeScale { get; set; } = 1;
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
@@ -81,7 +81,7 @@ namespace UnityEngine
 		public static int vSyncCount { get; set; }
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Input
 	{
@@ -180,8 +180,6 @@ namespace UnityEngine
 		static string Get(string key) { string v; return Values.TryGetValue(key, out v) ? v : null; }
 
 		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
 		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
@@ -196,7 +194,7 @@ namespace UnityEngine
 		internal static string systemCopyBuffer { get; set; } = string.Empty;
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft, MiddleCenter }
 
 	public enum TextureFormat { RGB24 }
 
