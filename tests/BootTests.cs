@@ -21,7 +21,7 @@ public class BootTests : GameTest
 
 		Assert.Null(GameObject.Find("Shutters"));
 		Assert.Contains("screen: TitleScreen", screen);
-		Assert.Contains("music: JetSpin_Hustle_Title_Theme", screen);
+		Assert.Contains("music: " + Music("Title_Theme"), screen);
 		Assert.Contains("CoinCount/Text: 0 (hidden)", screen);
 		NoErrors();
 	}
@@ -50,7 +50,7 @@ public class BootTests : GameTest
 		string screen = Run("tap InvisibleStartButton", "wait 1", "screen");
 
 		Assert.Contains("screen: LevelSelect", screen);
-		Assert.Contains("music: JetSpin_Hustle_Menu_Theme", screen);
+		Assert.Contains("music: " + Music("Menu_Theme"), screen);
 		Assert.Contains("LevelSelect/LevelScroller/Levels/Level 1/Title: Checkpoint 1", screen);
 		Assert.Equal(online, screen.Contains("FreeCoins/ButtonGraphic/Text: Free Coins"));
 		Assert.NotNull(GameObject.Find("LevelSelect/GoToShopButton/ButtonGraphic/New"));

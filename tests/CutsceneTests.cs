@@ -29,7 +29,7 @@ public class CutsceneTests : GameTest
 		Run("wait 2.5");
 		Assert.Null(GameObject.Find("Scenes"));
 		Assert.True(Find<LevelOverview>("Overview").isTutorial);
-		Assert.Contains("music: JetSpin_Hustle_Tutorial_Music", Run("screen"));
+		Assert.Contains("music: " + Music("Tutorial_Music"), Run("screen"));
 		NoErrors();
 	}
 

@@ -213,12 +213,13 @@ public class ServiceTests : GameTest
 
 		AudioSource music = GameObject.Find("b3Obj").GetComponent<AudioSource>();
 		b3Audio.UpdateMusicVolume(0.5f);
-		b3Audio.PlayMusic("JetSpin_Hustle_Shop_Theme");
-		Assert.Equal("JetSpin_Hustle_Shop_Theme", b3Audio.CurrentMusicName());
-		b3Audio.FadeOut("JetSpin_Hustle_Shop_Theme", 1);
+		string shop = Music("Shop_Theme");
+		b3Audio.PlayMusic(shop);
+		Assert.Equal(shop, b3Audio.CurrentMusicName());
+		b3Audio.FadeOut(shop, 1);
 		Run("wait 1.2");
 		Assert.True(music.volume <= 0);
-		b3Audio.FadeIn("JetSpin_Hustle_Shop_Theme", 1);
+		b3Audio.FadeIn(shop, 1);
 		Run("wait 1.2");
 		Assert.True(music.volume >= 0.5f);
 
@@ -344,9 +345,11 @@ public class HelperTests : GameTest
 	{
 		Boot();
 		b3Core.instance.mode = Mode.DebugMode;
-		Social.ReportScore(4321, "JSH1HighScore", ok => { });
+		GameCenterController controller = Find<GameCenterController>("GameCenterEventListener");
+		controller.iosGameCenter = true;
+		controller.ReportBestScore(4321);
 
-		Find<GameCenterController>("GameCenterEventListener").LoadHighScore();
+		controller.LoadHighScore();
 
 		Assert.Contains("Got 1 scores", Engine.Logs);
 		Assert.Contains(Engine.Logs, l => l.StartsWith("Leaderboard:\n\tlocal 4321"));

@@ -69,4 +69,10 @@ public abstract class GameTest : IDisposable
 	protected static string Text(string path) { return Find<tk2dTextMesh>(path).text; }
 
 	protected static void NoErrors() { Assert.Empty(Engine.Errors); }
+
+	/// <summary>The name of the music track whose placeholder ends with the given words.</summary>
+	protected static string Music(string ending)
+	{
+		return Path.GetFileNameWithoutExtension(Directory.GetFiles(Path.Combine(Resources.Folder, "Sounds", "Music"), "*" + ending + ".*")[0]);
+	}
 }

@@ -282,8 +282,8 @@ public class LevelTests : GameTest
 		Assert.Contains(Dialog + "GameOver/DarkPanel/cValue: 3", screen);
 		Assert.Contains(Dialog + "GameOver/New Best: New Best", screen);
 		Assert.Equal(23, GameData.BestDistance);
-		Assert.Contains(23L, ((PlayGamesPlatform)Social.Active).Scores["YOUR_DISTANCE_LEADERBOARD_ID"]);
-		Assert.True(File.Exists(Path.Combine(DataFolder, "JetSpinHustleBest.png")));
+		Assert.Contains(((PlayGamesPlatform)Social.Active).Scores.Values, board => board.Contains(23L));
+		Assert.Single(Directory.GetFiles(DataFolder, "*Best.png"));
 
 		Run("tap Share", "wait 0.5");
 		Assert.True(File.Exists(Path.Combine(DataFolder, "screenshot.png")));

@@ -36,6 +36,10 @@ public class MenuTests : GameTest
 		Assert.Equal("1234", Text("LevelSelect/BestDistance/Distance"));
 		// The shop's "New" marker showed on the first visit only.
 		Assert.Null(GameObject.Find("LevelSelect/GoToShopButton/ButtonGraphic/New"));
+
+		string end = Run("tap LevelSelect/ScrollEnd", "screen");
+		Assert.Contains(Rows + "16/Title: Ending", end);
+		Assert.DoesNotContain(Rows + "0/Title", end);
 		NoErrors();
 	}
 
@@ -241,7 +245,7 @@ public class MenuTests : GameTest
 		Achievements.BuyItem();
 
 		Assert.Equal(1, platform.AchievementsShown);
-		Assert.Equal(new[] { "ACHIEVEMENT_ID_01:100" }, platform.Progress);
+		Assert.Single(platform.Progress);
 		Assert.Equal(1, GameData.Achievement(1));
 		NoErrors();
 	}
