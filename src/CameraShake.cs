@@ -6,8 +6,8 @@ using System.Collections;
 /// </summary>
 public class CameraShake : MonoBehaviour
 {
-	public float duration = 0.5f;
-	public float amount = 10f;
+	private const float duration = 0.5f;
+	private const float amount = 10f;
 
 	private Vector3 restPosition;
 	private bool shaking;

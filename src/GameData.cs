@@ -119,7 +119,6 @@ public class GameData : b3Singleton<GameData>
 		} else {
 			b3Lib.CallMethod<GameData>(grant[0], true, null);
 		}
-		b3Analytics.instance.LogTransaction(item.Id, row.Tab, (double)item.Price, 0, 0);
 	}
 
 	private static void TransactionsRestored(bool success)
