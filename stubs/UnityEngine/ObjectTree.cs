@@ -219,7 +219,7 @@ namespace UnityEngine
 			for (Type t = o.GetType(); t != null && t != typeof(Object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(Fields))
 				{
-					if (f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(o) != null) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(o) != null) continue;
 					Type ft = f.FieldType;
 					if (ft == typeof(string)) f.SetValue(o, string.Empty);
 					else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
@@ -237,7 +237,7 @@ namespace UnityEngine
 			for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(Fields))
 				{
-					if (f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
 					object v = CopyValue(f.GetValue(src), f.FieldType, map);
 					if (v != Skip) f.SetValue(dst, v);
 				}
