@@ -274,15 +274,20 @@ public class LevelTests : GameTest
 	{
 		StartLevel(() => GameData.Lives = 1);
 		Run("tap Play");
+		LevelOverview.collectedCoins = 17;
 		RunTo(1850);
 		string screen = Run("wait 2.5", "screen");
 
 		Assert.Contains("dialog: Game Over", screen);
 		Assert.Contains(Dialog + "GameOver/dValue: 23", screen);
-		Assert.Contains(Dialog + "GameOver/DarkPanel/cValue: 3", screen);
+		Assert.Contains(Dialog + "GameOver/DarkPanel/cValue: 20", screen);
+		// The score is distance times tens of coins: 23 * 2.
+		Assert.Contains(Dialog + "GameOver/DarkPanel/fValue: 46", screen);
+		Assert.Equal(46, GameData.HighScore);
 		Assert.Contains(Dialog + "GameOver/New Best: New Best", screen);
 		Assert.Equal(23, GameData.BestDistance);
 		Assert.Contains(((PlayGamesPlatform)Social.Active).Scores.Values, board => board.Contains(23L));
+		Assert.Contains(((PlayGamesPlatform)Social.Active).Scores.Values, board => board.Contains(46L));
 		Assert.Single(Directory.GetFiles(DataFolder, "*Best.png"));
 
 		Run("tap Share", "wait 0.5");
