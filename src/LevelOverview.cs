@@ -112,6 +112,9 @@ public class LevelOverview : MonoBehaviour {
         gameSpeedActual = gameSpeed;
 
         moveForward = Vector3.zero;
+        distance = 0;
+        revived = 0;
+        collectedCoins = 0;
         savedMoveSpeed = moveSpeed;
         playerLives = GameData.Lives;
 

@@ -261,11 +261,18 @@ public class LevelTests : GameTest
 		Assert.Contains("dialog: Power Ups", Run("tap Retry", "wait 0.5", "screen"));
 		Assert.Equal(0, X);
 
-		Run("tap Play", "tap Player&Cam/Pause", "wait 0.5", "tap Quit", "wait 0.5");
+		Run("tap Play");
+		RunTo(1100);
+		Run("tap Player&Cam/Pause", "wait 0.5", "tap Quit", "wait 0.5");
 		Assert.Contains("dialog: Paused", Run("tap Cancel", "wait 0.5", "screen"));
 		Run("tap Quit", "wait 0.5", "tap Quit", "wait 2");
 		Assert.Contains("screen: LevelSelect", Run("screen"));
 		Assert.Null(GameObject.Find("Player&Cam"));
+
+		// A new run counts its own coins and distance.
+		Run("tap LevelSelect/LevelScroller/Levels/Level 1/LevelButton", "wait 2");
+		Assert.Equal(0, LevelOverview.collectedCoins);
+		Assert.Equal("0", Text("Player&Cam/Distance/Text"));
 		NoErrors();
 	}
 
