@@ -99,12 +99,11 @@ namespace UnityEngine
 		{
 			bool now = go.activeInHierarchy;
 			if (was == now) return;
+			if (now) { Wake(go); return; }
 			foreach (Transform t in go.transform.Subtree().ToList())
 			{
-				foreach (Component c in t.gameObject.components.ToList())
-					if (now) Activate(c);
-					else Deactivate(c);
-				if (!now) StopCoroutines(co => co.owner.gameObject == t.gameObject);
+				foreach (Component c in t.gameObject.components.ToList()) Deactivate(c);
+				StopCoroutines(co => co.owner.gameObject == t.gameObject);
 			}
 		}
 
@@ -142,14 +141,13 @@ namespace UnityEngine
 			else Deactivate(b);
 		}
 
-		/// <summary>Builds activation for a whole new tree once it is complete.</summary>
+		/// <summary>Wakes every active part of a tree: a new one once it is complete, or one that has
+		/// just become active.</summary>
 		internal static void Wake(GameObject root)
 		{
-			if (!root.activeInHierarchy) return;
 			foreach (Transform t in root.transform.Subtree().ToList())
-				if (t.gameObject.activeInHierarchy)
-					foreach (Component c in t.gameObject.components.ToList())
-						Activate(c);
+				foreach (Component c in t.gameObject.components.ToList())
+					Activate(c);
 		}
 
 		// ---------------------------------------------------------------- frames

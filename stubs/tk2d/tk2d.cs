@@ -122,8 +122,14 @@ public class tk2dUIItem : MonoBehaviour
 	{
 		try { if (e != null) e(); }
 		catch (Exception x) { Debug.LogException(x); }
-		if (sendMessageTarget != null && !string.IsNullOrEmpty(method))
-			sendMessageTarget.SendMessage(method, this, SendMessageOptions.RequireReceiver);
+		Send(sendMessageTarget, method, this);
+	}
+
+	/// <summary>Sends a UI control's message to its target, when both are set.</summary>
+	internal static void Send(GameObject target, string method, object control)
+	{
+		if (target != null && !string.IsNullOrEmpty(method))
+			target.SendMessage(method, control, SendMessageOptions.RequireReceiver);
 	}
 }
 
@@ -152,8 +158,7 @@ public class tk2dUIScrollbar : MonoBehaviour
 			if (value == percent) return;
 			percent = value;
 			if (OnScroll != null) OnScroll(this);
-			if (sendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnScrollMethodName))
-				sendMessageTarget.SendMessage(SendMessageOnScrollMethodName, this, SendMessageOptions.RequireReceiver);
+			tk2dUIItem.Send(sendMessageTarget, SendMessageOnScrollMethodName, this);
 		}
 	}
 
@@ -183,8 +188,7 @@ public class tk2dUIScrollableArea : MonoBehaviour
 			if (value == percent) return;
 			SetScrollPercentWithoutEvent(value);
 			if (OnScroll != null) OnScroll(this);
-			if (sendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnScrollMethodName))
-				sendMessageTarget.SendMessage(SendMessageOnScrollMethodName, this, SendMessageOptions.RequireReceiver);
+			tk2dUIItem.Send(sendMessageTarget, SendMessageOnScrollMethodName, this);
 		}
 	}
 
@@ -232,8 +236,7 @@ public class tk2dUIToggleControl : MonoBehaviour
 		{
 			if (value == on) return;
 			on = value;
-			if (sendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnToggleMethodName))
-				sendMessageTarget.SendMessage(SendMessageOnToggleMethodName, this, SendMessageOptions.RequireReceiver);
+			tk2dUIItem.Send(sendMessageTarget, SendMessageOnToggleMethodName, this);
 		}
 	}
 }
