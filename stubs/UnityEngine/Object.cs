@@ -113,14 +113,20 @@ namespace UnityEngine
 		/// <summary>An active object by name, or by a path of names separated by '/'.</summary>
 		public static GameObject Find(string name)
 		{
-			string[] parts = name.TrimStart('/').Split('/');
 			IEnumerable<GameObject> first = name.StartsWith("/") ? Engine.roots.Where(g => !g.destroyed) : Engine.AllObjects();
+			return AlongPath(first, name).FirstOrDefault(g => g.activeInHierarchy);
+		}
+
+		/// <summary>The objects at a path of names, starting from those of the first name among the
+		/// given objects; inactive ones included.</summary>
+		internal static IEnumerable<GameObject> AlongPath(IEnumerable<GameObject> first, string path)
+		{
+			string[] parts = path.TrimStart('/').Split('/');
 			foreach (GameObject g in first.Where(g => g.name == parts[0]))
 			{
 				Transform t = parts.Length == 1 ? g.transform : g.transform.Find(string.Join("/", parts.Skip(1)));
-				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+				if (t != null) yield return t.gameObject;
 			}
-			return null;
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag)

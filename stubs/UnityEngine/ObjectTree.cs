@@ -158,14 +158,9 @@ namespace UnityEngine
 		/// objects.</summary>
 		static GameObject Resolve(string path, List<GameObject> roots)
 		{
-			string[] parts = path.TrimStart('/').Split('/');
-			foreach (GameObject r in (roots ?? new List<GameObject>()).Concat(Engine.roots.Where(g => !g.destroyed)))
-			{
-				if (r.name != parts[0]) continue;
-				Transform t = parts.Length == 1 ? r.transform : r.transform.Find(string.Join("/", parts.Skip(1)));
-				if (t != null) return t.gameObject;
-			}
-			throw new ArgumentException("Nothing at " + path);
+			GameObject go = GameObject.AlongPath((roots ?? new List<GameObject>()).Concat(Engine.roots.Where(g => !g.destroyed)), path).FirstOrDefault();
+			if (go == null) throw new ArgumentException("Nothing at " + path);
+			return go;
 		}
 
 		// ---------------------------------------------------------------- Instantiate
