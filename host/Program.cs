@@ -76,8 +76,8 @@ public static class Program
 	/// object names.</summary>
 	public static tk2dUIItem FindItem(string path)
 	{
-		GameObject go = null, dialog = GameObject.Find("DialogBox(Clone)");
-		if (dialog != null && dialog.GetComponent<b3Panel>().isVisible)
+		GameObject go = null, dialog = OpenDialog();
+		if (dialog != null)
 			go = dialog.GetComponentsInChildren<tk2dUIItem>()
 				.Where(i => i.GetComponentsInChildren<tk2dTextMesh>().Any(t => t.text == path))
 				.Select(i => i.gameObject).LastOrDefault();
@@ -96,8 +96,8 @@ public static class Program
 	static void PrintScreen(TextWriter output)
 	{
 		output.WriteLine("screen: " + (ScreenShown() ? b3Screen.CurrentScreen() : Application.loadedLevelName));
-		GameObject dialog = GameObject.Find("DialogBox(Clone)");
-		if (dialog != null && dialog.GetComponent<b3Panel>().isVisible)
+		GameObject dialog = OpenDialog();
+		if (dialog != null)
 			output.WriteLine("dialog: " + dialog.transform.Find("Title").GetComponent<tk2dTextMesh>().text);
 		GameObject core = GameObject.Find("b3Obj");
 		AudioSource music = core == null ? null : core.GetComponent<AudioSource>();
@@ -109,6 +109,13 @@ public static class Program
 			if (text.text == string.Empty || scale.x == 0 || scale.y == 0 || camera != null && !InView(text.transform, camera.transform.position)) continue;
 			output.WriteLine(PathOf(text.transform) + ": " + text.text.Replace("\n", " ") + (text.color.a == 0 ? " (hidden)" : ""));
 		}
+	}
+
+	/// <summary>The dialog box, while it shows.</summary>
+	static GameObject OpenDialog()
+	{
+		GameObject dialog = GameObject.Find("DialogBox(Clone)");
+		return dialog != null && dialog.GetComponent<b3Panel>().isVisible ? dialog : null;
 	}
 
 	/// <summary>Whether the current screen is still there; the scenes without screens show none.</summary>
@@ -133,7 +140,7 @@ public static class Program
 		return Math.Abs(p.x - camera.x) <= w / 2 && Math.Abs(p.y - camera.y) <= h / 2;
 	}
 
-	public static string PathOf(Transform t)
+	static string PathOf(Transform t)
 	{
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
