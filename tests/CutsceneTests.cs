@@ -6,12 +6,9 @@ public class CutsceneTests : GameTest
 {
 	static void Watch(int row)
 	{
-		Profile(() => GameData.LevelState(row, "Playable"));
-		ToLevelSelect();
-		Run("tap LevelSelect/LevelScroller/Levels/Level " + row + "/LevelButton", "wait 1");
+		PlayRow(row);
+		Run("wait 1");
 	}
-
-	static float X { get { return GameObject.Find("Player&Cam").transform.position.x; } }
 
 	[Fact]
 	public void TheIntroShowsItsScenesWithTheirSoundsThenLoadsTheTutorial()

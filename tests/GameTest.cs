@@ -64,6 +64,20 @@ public abstract class GameTest : IDisposable
 		Engine.Reset();
 	}
 
+	/// <summary>Makes a level select row playable, then taps it from level select.</summary>
+	protected static void PlayRow(int row, Action change = null)
+	{
+		Profile(() => {
+			GameData.LevelState(row, "Playable");
+			if (change != null) change();
+		});
+		ToLevelSelect();
+		Run("tap LevelSelect/LevelScroller/Levels/Level " + row + "/LevelButton");
+	}
+
+	/// <summary>Where the spinning pair is along the course.</summary>
+	protected static float X { get { return GameObject.Find("Player&Cam").transform.position.x; } }
+
 	protected static T Find<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
 
 	protected static string Text(string path) { return Find<tk2dTextMesh>(path).text; }

@@ -14,16 +14,11 @@ public class LevelTests : GameTest
 	/// <summary>Plays a row from level select and waits until the power-ups dialog is there.</summary>
 	static void StartLevel(Action change = null, int row = 1)
 	{
-		Profile(() => {
-			GameData.LevelState(row, "Playable");
-			if (change != null) change();
-		});
-		ToLevelSelect();
-		Run("tap LevelSelect/LevelScroller/Levels/Level " + row + "/LevelButton", "wait 2");
+		PlayRow(row, change);
+		Run("wait 2");
 	}
 
 	static LevelOverview Overview { get { return Find<LevelOverview>("Overview"); } }
-	static float X { get { return GameObject.Find("Player&Cam").transform.position.x; } }
 
 	/// <summary>Lets the run go on until the pair passes x, or stops.</summary>
 	static void RunTo(float x)

@@ -22,9 +22,8 @@ public class SmallBehaviourTests : GameTest
 	[Fact]
 	public void TheLevelsGuideCoinsAndSparksAnimate()
 	{
-		Profile(() => GameData.LevelState(1, "Playable"));
-		ToLevelSelect();
-		Run("tap LevelSelect/LevelScroller/Levels/Level 1/LevelButton", "wait 2", "tap Play");
+		PlayRow(1);
+		Run("wait 2", "tap Play");
 		string coin = Find<tk2dSprite>("Level/Coins1/Coin1").spriteName;
 		tk2dSprite sparks = Find<tk2dSprite>("Level/Lights/Sparks");
 		System.Collections.Generic.HashSet<string> seen = new System.Collections.Generic.HashSet<string>();
@@ -38,9 +37,8 @@ public class SmallBehaviourTests : GameTest
 	[Fact]
 	public void TheCutscenesBackgroundsTurnAndDrift()
 	{
-		Profile(() => GameData.LevelState(16, "Playable"));
-		ToLevelSelect();
-		Run("tap LevelSelect/LevelScroller/Levels/Level 16/LevelButton", "wait 1");
+		PlayRow(16);
+		Run("wait 1");
 		Transform planet = GameObject.Find("Background/Planet").transform, asteroid = GameObject.Find("Background/Asteroid").transform;
 		Vector3 at = asteroid.position;
 
@@ -50,9 +48,8 @@ public class SmallBehaviourTests : GameTest
 		Assert.NotEqual(at, asteroid.position);
 
 		Engine.Reset();
-		Profile(() => GameData.LevelState(0, "Playable"));
-		ToLevelSelect();
-		Run("tap LevelSelect/LevelScroller/Levels/Level 0/LevelButton", "wait 1");
+		PlayRow(0);
+		Run("wait 1");
 		MeshRenderer background = Find<MeshRenderer>("space bg");
 		Assert.Equal("Background", background.sortingLayerName);
 		Assert.Equal(-1, background.sortingOrder);
