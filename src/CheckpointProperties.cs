@@ -57,6 +57,8 @@ public class CheckpointProperties : MonoBehaviour
 			// 0.
 			int temp = (LevelOverview.distance*((LevelOverview.collectedCoins == 0 ? 1 : LevelOverview.collectedCoins)/10))/(LevelOverview.revived+1);
 
+			overview.GetComponent<CreateModal>().CreateGameOver(LevelOverview.distance , temp, LevelOverview.collectedCoins, LevelOverview.revived, true);
+
 			// Only new bests are reported to Game Center.
 			if(GameData.BestDistance < LevelOverview.distance)
 			{
@@ -68,7 +70,6 @@ public class CheckpointProperties : MonoBehaviour
 				GameData.HighScore = temp;
 				overview.GetComponent<GameCenterController>().ReportBestScore(GameData.HighScore);
 			}
-			overview.GetComponent<CreateModal>().CreateGameOver(LevelOverview.distance , temp, LevelOverview.collectedCoins, LevelOverview.revived, true);
 		}
 		else
 		{

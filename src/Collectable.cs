@@ -73,7 +73,7 @@ public class Collectable : GenericObj
         }
         else if (magnet)
         {
-            overview.triggerMagnet();
+            overview.pickedupMagnet();
         }
         else if (shrinkRay)
         {

@@ -756,6 +756,7 @@ public class CreateModal : MonoBehaviour
 			if(GameData.BillerReady())
 			{
 				CreateConnectionSuccesful(screen);
+				if (mainMenu != null) mainMenu.RefreshUI ();
 			}
 			else
 			{

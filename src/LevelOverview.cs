@@ -543,9 +543,7 @@ public class LevelOverview : MonoBehaviour {
     }
 
     public void Revive(){
-        // Strictly greater than: a balance equal to RevivePrice is not enough and opens the
-        // buy-coins box instead.
-        if ( GameData.GetCurrencyBalance("coins") > GameData.RevivePrice ) {
+        if ( GameData.GetCurrencyBalance("coins") >= GameData.RevivePrice ) {
             GameData.TotalRevives++;
 			b3Analytics.instance.LogEvent ("Revive", "Bought", "Player Revived", 1);
 
@@ -829,17 +827,25 @@ public class LevelOverview : MonoBehaviour {
     }
 
     public void pickedupShrinkRay(){
+        pickedup ("Shrink Ray", "Shrink Ray (Single Use)", "Shrink", "Shrink_Ray");
+        triggerShrinkRay ();
+    }
+
+    public void pickedupMagnet(){
+        pickedup ("Coin Magnet", "Coin Magnet (Single Use)", "Magnet", "Coin_Magnet");
+        triggerMagnet ();
+    }
+
+    void pickedup(string title, string shopItem, string action, string icon){
         // we treat it as a powerup for the UI part 
         PowerUp powerup = new PowerUp ();
         powerup.left = false;
-        powerup.title = "Shrink Ray";
-        powerup.duration = float.Parse( GameData.parsedShopConfig["Shrink Ray (Single Use)","Duration"] );
-        powerup.action = "Shrink";
-        powerup.icon = "Shrink_Ray";
+        powerup.title = title;
+        powerup.duration = float.Parse( GameData.parsedShopConfig[shopItem,"Duration"] );
+        powerup.action = action;
+        powerup.icon = icon;
         powerup.equipped = true;
         setInventory ( powerup );
-
-        triggerShrinkRay ();
     }
 
     public void triggerSmallBoost () {

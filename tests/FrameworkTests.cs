@@ -379,6 +379,8 @@ public class HelperTests : GameTest
 
 		if (pre) modal.PreSelected(dialog);
 		else modal.PostSelected(dialog);
+		Run("wait 0.1");
+		Assert.True(dialog);
 		Run("wait 0.5");
 
 		Assert.False(dialog);

@@ -101,6 +101,10 @@ public class LevelTests : GameTest
 		Assert.True(int.Parse(Text("Player&Cam/Distance/Text")) >= 14);
 		Assert.Equal(6, LevelOverview.collectedCoins);
 		Assert.Equal("6", Text("Player&Cam/CoinContainer/Text"));
+		// The magnet pickup pulls coins for its shop row's time.
+		RunTo(3400);
+		Run("wait 1");
+		Assert.True(Overview.magnetOn);
 		NoErrors();
 	}
 
@@ -174,7 +178,9 @@ public class LevelTests : GameTest
 		Assert.InRange(X, 3549, 3560);
 		RunTo(6100);
 
-		Assert.Contains("dialog: You did it!", Run("screen"));
+		string screen = Run("wait 0.5", "screen");
+		Assert.Contains("dialog: You did it!", screen);
+		Assert.Contains(Dialog + "GameOver/New Best: New Best", screen);
 		Assert.Equal(1, GameData.TotalGameCompletes);
 		Assert.Equal(1, GameData.TotalSingleLifeGameCompletes);
 		Run("tap Ending", "wait 4");
@@ -301,7 +307,7 @@ public class LevelTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(1000, true, "Revive")]
+	[InlineData(500, true, "Revive")]
 	[InlineData(0, true, "Buy Coins")]
 	[InlineData(0, false, "Oops...")]
 	public void TheReviveOfferCountsDownAndRevivesWhenPaid(int coins, bool online, string next)
@@ -313,12 +319,14 @@ public class LevelTests : GameTest
 		Assert.Contains("dialog: Revive", screen);
 		Assert.Contains(Dialog + "Revive/Countdown: 9", screen);
 		if (!online) Run("net off");
+		// The coins picked up on the way are spent, so the balance is the given one: the price pays.
+		GameData.DebitBalance("coins", LevelOverview.collectedCoins);
 
 		Run("tap 500", "wait 0.5");
 
 		if (next == "Revive")
 		{
-			Assert.Equal(500 + LevelOverview.collectedCoins, GameData.GetCurrencyBalance("coins"));
+			Assert.Equal(0, GameData.GetCurrencyBalance("coins"));
 			Assert.Equal(GameState.running, Overview.gameState);
 			Assert.Equal(1, GameData.TotalRevives);
 		}

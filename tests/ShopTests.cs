@@ -124,6 +124,9 @@ public class ShopTests : GameTest
 		Assert.Contains("dialog: Oops...", Run("tap Retry", "wait 1", "screen"));
 
 		Assert.Contains("dialog: Connected", Run("net on", "tap Retry", "wait 1", "screen"));
+		screen = Run("tap Ok", "wait 1", "screen");
+		Assert.Contains(Button("Get Coins/Super Pack") + "/ButtonGraphic/Text: $2.99", screen);
+		Assert.DoesNotContain(Button("Get Coins/Super Pack") + "/ButtonGraphic/SoldOutText", screen);
 		Assert.Equal(0, GameData.GetCurrencyBalance("coins"));
 	}
 }
