@@ -35,6 +35,7 @@ public class ModalTests : GameTest
 		Transform image = m.transform.Find("Coin_Icon"), text = m.transform.Find("Text");
 		Assert.Equal("Spinning_light_beams", image.Find("Light Beam").GetComponent<tk2dSprite>().spriteName);
 		Assert.Equal("LightBeam", image.Find("Light Beam").GetComponent<Animator>().runtimeAnimatorController.name);
+		Assert.Equal(Vector3.zero, image.Find("Light Beam").localPosition);
 		Assert.Equal("Hello", text.GetComponent<tk2dTextMesh>().text);
 		Assert.Equal(300, text.GetComponent<tk2dTextMesh>().wordWrapWidth);
 		if (layout == b3Modal.ModalLayouts.Layout1)

@@ -63,7 +63,9 @@ public class LevelTests : GameTest
 	{
 		StartLevel();
 
-		Assert.Contains("dialog: Buy Coins", Run("tap " + Items + "Panel_Left/PowerItem3", "wait 0.5", "screen"));
+		string screen = Run("tap " + Items + "Panel_Left/PowerItem3", "wait 0.5", "screen");
+		Assert.Contains("dialog: Buy Coins", screen);
+		Assert.Contains(Dialog + "BuyCoins/CoinPack2/ButtonGraphic/CoinValue: 20,000", screen);
 		Run("tap DialogBox(Clone)/BuyCoins/CoinPack2", "tap Buy", "wait 0.5");
 		Assert.Equal(0, GameData.GetCurrencyBalance("coins"));
 
@@ -161,6 +163,9 @@ public class LevelTests : GameTest
 		Assert.NotEqual(new Vector3(0, 0, -10), GameObject.Find("Player&Cam/tk2dCamera").transform.localPosition);
 		Assert.Contains(Find<tk2dSprite>("Level/Lights/Lamp").spriteName, new[] { "lamp_off", "Enviro_72_0063_Lamp" });
 		RunTo(3100);
+		// The silhouettes wrap round the camera instead of falling behind it.
+		foreach (Transform silhouette in GameObject.Find("Player&Cam/Silhouettes").transform)
+			Assert.True(silhouette.position.x > X - b3Core.actualScreenWidth, silhouette.name);
 
 		Assert.Equal((int)LevelState.Unlocked, GameData.LevelState(2));
 		Assert.Equal(3549, GameData.Checkpoint(2));

@@ -34,7 +34,7 @@ namespace GooglePlayGames
 		public Dictionary<string, List<long>> Scores = new Dictionary<string, List<long>>();
 		/// <summary>Achievement progress reported while signed in, as "id:progress", in order.</summary>
 		public List<string> Progress = new List<string>();
-		public int AchievementsShown, LeaderboardShown;
+		public int AchievementsShown;
 
 		/// <summary>Installs a platform as the active one, keeping the one already installed.</summary>
 		public static PlayGamesPlatform Activate()
@@ -65,6 +65,6 @@ namespace GooglePlayGames
 		}
 
 		public void ShowAchievementsUI() { AchievementsShown++; }
-		public void ShowLeaderboardUI() { LeaderboardShown++; }
+		public void ShowLeaderboardUI() { }
 	}
 }

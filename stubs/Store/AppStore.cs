@@ -21,7 +21,7 @@ public static class AppStore
 	/// <summary>Set only by a test's own call: purchases are paid while it is true.</summary>
 	public static bool TestPays;
 
-	public static event Action<PurchasableItem> onPurchaseComplete, onPurchaseFailed;
+	public static event Action<PurchasableItem> onPurchaseComplete;
 	public static event Action<bool> onTransactionsRestored;
 
 	public static bool Ready { get; private set; }
@@ -36,8 +36,7 @@ public static class AppStore
 
 	public static void InitiatePurchase(PurchasableItem item)
 	{
-		if (item != null && TestPays) { if (onPurchaseComplete != null) onPurchaseComplete(item); }
-		else if (onPurchaseFailed != null) onPurchaseFailed(item);
+		if (item != null && TestPays && onPurchaseComplete != null) onPurchaseComplete(item);
 	}
 
 	public static void RestoreTransactions()

@@ -17,14 +17,12 @@ namespace UnityEngine.Advertisements
 
 		/// <summary>What the next video reports; only a test sets it to anything but Finished.</summary>
 		public static ShowResult NextResult = ShowResult.Finished;
-		public static int Shown;
 
 		public static void Initialize(string appId) { gameId = appId; }
 		public static bool IsReady(string zoneId) { return gameId != null; }
 
 		public static void Show(string zoneId, ShowOptions options)
 		{
-			Shown++;
 			ShowResult result = NextResult;
 			NextResult = ShowResult.Finished;
 			if (options != null && options.resultCallback != null) options.resultCallback(result);

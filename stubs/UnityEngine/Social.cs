@@ -37,8 +37,7 @@ namespace UnityEngine.SocialPlatforms.GameCenter
 {
 	public static class GameCenterPlatform
 	{
-		public static bool DefaultBannerShown;
-		public static void ShowDefaultAchievementCompletionBanner(bool value) { DefaultBannerShown = value; }
+		public static void ShowDefaultAchievementCompletionBanner(bool value) { }
 	}
 }
 
