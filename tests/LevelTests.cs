@@ -324,7 +324,7 @@ public class LevelTests : GameTest
 		Assert.Contains("dialog: Revive", screen);
 		Assert.Contains(Dialog + "Revive/Countdown: 9", screen);
 		if (!online) Run("net off");
-		// The coins picked up on the way are spent, so the balance is the given one: the price pays.
+		// The coins picked up on the way are taken off, so the balance is exactly the given one.
 		GameData.DebitBalance("coins", LevelOverview.collectedCoins);
 
 		Run("tap 500", "wait 0.5");
