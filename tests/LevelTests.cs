@@ -181,6 +181,10 @@ public class LevelTests : GameTest
 		StartLevel(() => GameData.Checkpoint(2, 3549), 2);
 		Run("tap Play");
 		Assert.InRange(X, 3549, 3560);
+		// Each band has a clone in view from the start of a later row.
+		var clones = GameObject.Find("Player&Cam/Silhouettes").transform.Cast<Transform>().Where(c => c.gameObject.activeSelf);
+		foreach (string band in new[] { "Top", "Middle", "Bottom" })
+			Assert.Contains(clones, c => c.name.StartsWith(band) && Math.Abs(c.position.x - X) < b3Core.actualScreenWidth / 2);
 		RunTo(6100);
 
 		string screen = Run("wait 0.5", "screen");
