@@ -22,8 +22,8 @@ public abstract class GameTest : IDisposable
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		AppStore.TestPays = false;
 		Advertisement.NextResult = ShowResult.Finished;
-		// The game's own statics start empty in a new process.
-		LevelOverview.collectedCoins = LevelOverview.distance = LevelOverview.revived = LevelOverview.numCollisions = 0;
+		// The game's own statics start empty in a new process; a run resets its distance, revives and coins itself.
+		LevelOverview.numCollisions = 0;
 		PowerItemManager.shuttersOpen = false;
 		foreach (string audio in new[] { "loopedSFX", "cachedClips", "volumeSource" })
 			((System.Collections.IDictionary)typeof(b3Framework.b3Audio).GetField(audio, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
