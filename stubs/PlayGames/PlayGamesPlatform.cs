@@ -1,5 +1,6 @@
 // Stand-in for the sign-in plug-in (GooglePlayGames.PlayGamesPlatform): a local platform that signs a
-// local player in, keeps reported scores and achievement progress and records that its UIs were shown.
+// local player in, keeps reported scores and achievement progress and counts the times its
+// achievements UI is shown.
 using System;
 using System.Collections.Generic;
 using System.Linq;
