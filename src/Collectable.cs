@@ -122,6 +122,7 @@ public class Collectable : GenericObj
         {
             if (overview.magnetOn && value > 0)
             {
+                offset = transform.position - PlayerController.GetPlayerPos();
                 // 435600 is 660 squared, so the check compares squared lengths and needs no square
                 // root.
                 if (!collected && offset.sqrMagnitude < 435600)
@@ -141,11 +142,11 @@ public class Collectable : GenericObj
                 {
                     if (transform.position.y <= yMoveDo)
                     {
-                        move.y = yMoveUp * bounceSpeed * delta;
+                        move.y = yMoveUp * bounceSpeed;
                     }
                     else if (transform.position.y >= yMoveUp)
                     {
-                        move.y = yMoveDo * bounceSpeed * delta;
+                        move.y = yMoveDo * bounceSpeed;
                     }
                 }
                 transform.position += move * delta;

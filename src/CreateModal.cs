@@ -242,16 +242,17 @@ public class CreateModal : MonoBehaviour
 		dimmer.HidePanel ();
 
 		//hide modal in main scene
+		GameObject shown = content;
 		m.GetComponent<b3Panel> ().HidePanel (delegate {
-			HideContent();
+			HideContent(shown);
 		});
 	}
 
-	private void HideContent()
+	private void HideContent(GameObject shown)
 	{
-		// Relies on content being the current cache entry; calling this before any Content call
-		// fails on null.
-		cachedContent [content.name].SetActive (false);
+		// Hides the content that was showing when the box began to close, even if another box has
+		// set content since; calling DestroyModal before any Content call fails on null.
+		cachedContent [shown.name].SetActive (false);
 	}
 
 	private void Revive()
@@ -430,6 +431,7 @@ public class CreateModal : MonoBehaviour
 
 		Content ("Pause", 75, 75);
 
+		bool firstPause = musicSlider == null;
 		musicSlider = content.transform.FindChild ("MusicSlider").GetComponent<tk2dUIScrollbar>();
 		sfxSlider = content.transform.FindChild ("SFXSlider").GetComponent<tk2dUIScrollbar>();
 
@@ -438,10 +440,11 @@ public class CreateModal : MonoBehaviour
 		musicSlider.SetScrollPercentWithoutEvent (GameData.MusicVol);
 		sfxSlider.SetScrollPercentWithoutEvent (GameData.SFXVol);
 
-		// These handlers are added on each CreatePause call. The content is cached, so repeated
-		// pauses attach more handlers to the same sliders.
-		musicSlider.OnScroll += delegate(tk2dUIScrollbar obj) {UpdateMusicVolume ();};
-		sfxSlider.OnScroll += delegate(tk2dUIScrollbar obj) {UpdateSFXVolume ();};
+		// The content is cached, so the handlers are added on the first CreatePause call only.
+		if (firstPause) {
+			musicSlider.OnScroll += delegate(tk2dUIScrollbar obj) {UpdateMusicVolume ();};
+			sfxSlider.OnScroll += delegate(tk2dUIScrollbar obj) {UpdateSFXVolume ();};
+		}
 		
 		m.AddButton (button1ImageResourePath, "Quit", 60, 60, delegate{Quit();} );
 

@@ -32,10 +32,10 @@ public class LampFlicker : GenericObj
 	{	
 		if(gameObject.activeSelf)
 		{
-			// The glow is taken from child index 0 whenever a child named Wall_glow exists.
+			// The glow is the child named Wall_glow, when there is one.
 			if(transform.FindChild("Wall_glow") != null)
 			{
-				glow = transform.GetChild(0).GetComponent<MeshRenderer>();
+				glow = transform.FindChild("Wall_glow").GetComponent<MeshRenderer>();
 			}
 
 			// triggered keeps repeated DoStep calls from stacking another repeating Flicker.

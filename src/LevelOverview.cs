@@ -770,14 +770,15 @@ public class LevelOverview : MonoBehaviour {
         o.gameObject.SetActive (false);
         cIndex++;
         cIndexEnd++;
+        bool entered = cIndexEnd <= collectablesList.Count;
 
         cIndex = cIndex >= collectablesList.Count ? collectablesList.Count : cIndex;
         cIndexEnd = cIndexEnd >= collectablesList.Count ? collectablesList.Count : cIndexEnd;
         collectablesList [cIndexEnd-1].gameObject.SetActive (true);
 
-        // Once the end reaches Count, the last item is activated but not added to renderList
-        // again, which keeps it from being stepped twice.
-        if ( cIndexEnd < collectablesList.Count )
+        // Only an item the end has just reached is added; once the end stays at Count, the last
+        // item is not added to renderList again, which keeps it from being stepped twice.
+        if ( entered )
             renderList.Add ( collectablesList [cIndexEnd-1] );
     }
 
@@ -789,12 +790,13 @@ public class LevelOverview : MonoBehaviour {
         o.gameObject.SetActive (false);
         oIndex++;
         oIndexEnd++;
+        bool entered = oIndexEnd <= obstaclesList.Count;
 
         oIndex = oIndex >= obstaclesList.Count ? obstaclesList.Count : oIndex;
         oIndexEnd = oIndexEnd >= obstaclesList.Count ? obstaclesList.Count : oIndexEnd;
         obstaclesList [oIndexEnd-1].gameObject.SetActive (true);
 
-        if( oIndexEnd < obstaclesList.Count )
+        if( entered )
             renderList.Add (obstaclesList [oIndexEnd-1]);
     }
 
@@ -806,12 +808,13 @@ public class LevelOverview : MonoBehaviour {
         o.gameObject.SetActive (false);
         lIndex++;
         lIndexEnd++;
+        bool entered = lIndexEnd <= lightsList.Count;
 
         lIndex = lIndex >= lightsList.Count ? lightsList.Count : lIndex;
         lIndexEnd = lIndexEnd >= lightsList.Count ? lightsList.Count : lIndexEnd;
         lightsList [lIndexEnd-1].gameObject.SetActive (true);
 
-        if( lIndexEnd < lightsList.Count )
+        if( entered )
             renderList.Add (lightsList [lIndexEnd-1]);
     }
 

@@ -45,7 +45,7 @@ public class Modal : MonoBehaviour {
 			animationEnded = true;
 		});
 
-		StartCoroutine (WaitAndCallback (()=> animationEnded, () => {
+		StartCoroutine (WaitAndCallback (()=> !animationEnded, () => {
 			Destroy (modal);
 			modalBGParent.SetActive(false);
 			//perform post callback
@@ -64,7 +64,7 @@ public class Modal : MonoBehaviour {
 			animationEnded = true;
 		});
 		
-		StartCoroutine (WaitAndCallback (()=> animationEnded, () => {
+		StartCoroutine (WaitAndCallback (()=> !animationEnded, () => {
 			Destroy (modal);
 			modalBGParent.SetActive(false);
 		}));

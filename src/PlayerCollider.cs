@@ -103,7 +103,8 @@ public class PlayerCollider : MonoBehaviour {
 		redColour.b = redColour.g;
 		sprite.color = redColour;
 		// superSuit is only looked up outside the tutorial.
-		superSuit.color = redColour;
+		if (superSuit != null)
+			superSuit.color = redColour;
 	}
 
 	/// <summary>
@@ -124,7 +125,8 @@ public class PlayerCollider : MonoBehaviour {
 		}
 		blink.a +=a;
 		sprite.color = blink;
-		superSuit.color = blink;
+		if (superSuit != null)
+			superSuit.color = blink;
 	}
 
 	void Knockback(Vector3 direction)
@@ -194,6 +196,7 @@ public class PlayerCollider : MonoBehaviour {
 		GetComponent<Rigidbody2D>().velocity = Vector2.zero;		//reset after collision bounce-back
 		CancelInvoke("BlinkRed");
 		sprite.color = startingColour;
-		superSuit.color = startingColour;
+		if (superSuit != null)
+			superSuit.color = startingColour;
 	}
 }

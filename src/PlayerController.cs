@@ -337,23 +337,22 @@ public class PlayerController : MonoBehaviour {
 
 	public void CWTouchButtonDown()
 	{
-		// A new press starts the count again.
-		totalRotation = 0;
 		CWDown = true;
 	}
 
 	public void CWTouchButtonUp()
 	{
-		// Releasing adds the whole count to the totals and achievements.
+		// Releasing adds the count so far to the totals and achievements, then starts it again, so
+		// no turning is counted twice when both buttons were held.
 		GameData.TotalRotations += totalRotation;
 		Achievements.Rotated (totalRotation);
+		totalRotation = 0;
 		CWDown = false;
 
 	}
 
 	public void CCWTouchButtonDown()
 	{
-		totalRotation = 0;
 		CCWDown = true;
 	}
 
@@ -361,6 +360,7 @@ public class PlayerController : MonoBehaviour {
 	{
 		GameData.TotalRotations += totalRotation;
 		Achievements.Rotated (totalRotation);
+		totalRotation = 0;
 		CCWDown = false;
 	}
 

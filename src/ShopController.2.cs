@@ -128,6 +128,7 @@ public class ShopController : MonoBehaviour {
         int j = 0, ownedCount = 0;
 
         foreach (ShopItem shopItem in itemButtons.Keys) {
+            ownedCount = 0;
             switch (shopItem.name) {
                 case "Coin Magnet (Single Use)":
                     ownedCount = GameData.Magnet;
@@ -423,7 +424,7 @@ public class ShopController : MonoBehaviour {
             // characters that are Selected or owned are reset to Selectable, so at most one shows
             // Selected.
             if (itemName == shopItemCycle) {
-                if (characters[shopItemCycle].value == ShopState.Selectable || ownedCount == 1) {
+                if (characters[shopItemCycle].value != ShopState.Selected && (characters[shopItemCycle].value == ShopState.Selectable || ownedCount == 1)) {
                     GameData.SelectedCharacter = shopItemCycle.name;
                     GameData.CharacterSprites = GameData.parsedShopConfig[shopItemCycle.name, "Sprite"];
 

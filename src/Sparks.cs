@@ -47,7 +47,7 @@ public class Sparks : MonoBehaviour
 
 	void OnDisable()
 	{
-		StopCoroutine(Animator());
+		StopAllCoroutines();
 	}
 
 }

@@ -7,6 +7,7 @@ public class SpriteChanger : MonoBehaviour
 	public float delay;
 
 	int loop;
+	int frames;
 	int currentSprite;
 	static LevelOverview overview;
 	public float changeSpeed = 0.1f;
@@ -23,7 +24,7 @@ public class SpriteChanger : MonoBehaviour
 		loop = 0;
 		// loopCount is given in full cycles and turned into frames here, e.g. 3 loops of 4 sprites
 		// gives 12.
-		loopCount *= sprites.Length;
+		frames = loopCount * sprites.Length;
 
 		if(sprites.Length > 0 && !IsInvoking("ChangeSprite"))
 		{
@@ -46,7 +47,7 @@ public class SpriteChanger : MonoBehaviour
 			loop ++;
 
 			// A loopCount of 0 never matches, so the sprites cycle until disabled.
-			if(loop == loopCount)
+			if(loop == frames)
 			{
 				CancelInvoke("ChangeSprite");
 			}

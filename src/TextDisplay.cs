@@ -69,7 +69,7 @@ public class TextDisplay : MonoBehaviour {
 			case OSTState.fadein:
 				t+=Time.deltaTime * rate;
 				OST.color = new Color (OST.color.r, OST.color.g, OST.color.b, Mathf.Lerp (0,1,t)*2); // multiply the result by 2 to cover the colour boost caused by bloom
-				if (t>=fadeIn)
+				if (t>=1)
 				{
 					t=0;
 					ostState =  OSTState.onscreen;
@@ -89,7 +89,7 @@ public class TextDisplay : MonoBehaviour {
 			case OSTState.fadeout:
 				t+=Time.deltaTime*rate;
 				OST.color = new Color (OST.color.r, OST.color.g, OST.color.b, Mathf.Lerp (1,0,t)); 
-				if (t>=screenTime)
+				if (t>=1)
 				{
 					t=0;
 					rate=1.0f;

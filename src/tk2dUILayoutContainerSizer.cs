@@ -114,7 +114,7 @@ public class tk2dUILayoutContainerSizer : tk2dUILayoutContainer {
         for (int i = 0; i < numItems; ++i) {
             tk2dUILayoutItem layoutItem = layoutItems[i];
 
-            Matrix4x4 mat = layoutItem.gameObj.transform.localToWorldMatrix * transform.worldToLocalMatrix; 
+            Matrix4x4 mat = transform.worldToLocalMatrix * layoutItem.gameObj.transform.localToWorldMatrix; 
 
             if (horizontal) {
                 if (expand) {

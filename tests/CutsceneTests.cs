@@ -50,8 +50,18 @@ public class CutsceneTests : GameTest
 		Run("wait 8");
 		Assert.Equal(GameState.running, overview.gameState);
 		Assert.True(X > 800);
+		// A hit blinks and ends its invulnerability as in the level.
+		PlayerCollider player1 = Find<PlayerCollider>("Player&Cam/Player/player1");
+		GameObject rock = new GameObject("Rock") { tag = "obstacle", layer = 10 };
+		rock.AddComponent<tk2dSprite>().SetSprite("Enviro_72_0022_Asteroid-small");
+		rock.AddComponent<BoxCollider2D>().size = new Vector2(60, 60);
+		rock.transform.position = player1.transform.position;
+		Run("wait 0.1");
+		Assert.True(player1.invulnerable);
+		Run("wait 3");
+		Assert.False(player1.invulnerable);
 
-		Run("wait 5");
+		Run("wait 1.9");
 		Assert.True(overview.gameSpeed < 1);
 
 		Run("wait 4");

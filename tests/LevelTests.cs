@@ -103,8 +103,20 @@ public class LevelTests : GameTest
 		Assert.True(int.Parse(Text("Player&Cam/Distance/Text")) >= 14);
 		Assert.Equal(6, LevelOverview.collectedCoins);
 		Assert.Equal("6", Text("Player&Cam/CoinContainer/Text"));
-		// The magnet pickup pulls coins for its shop row's time.
+		// A bouncing coin turns at its lowest point and keeps its speed.
+		Collectable bouncing = Find<Collectable>("Level/Coins2/Coin5");
+		bouncing.play();
+		bouncing.bounceSpeed = 1;
+		bouncing.transform.position = new Vector3(X + 1000, -150, 0);
+		Run("wait 0.5");
+		Assert.True(bouncing.transform.position.y > -100);
+		// The magnet pickup pulls coins for its shop row's time, only those within its reach.
 		RunTo(3400);
+		Collectable far = Find<Collectable>("Level/Coins2/Coin4");
+		far.play();
+		Vector3 ahead = far.transform.position = new Vector3(X + 1000, 0, 0);
+		Run("wait 0.2");
+		Assert.Equal(ahead, far.transform.position);
 		Run("wait 1");
 		Assert.True(Overview.magnetOn);
 		NoErrors();
@@ -144,6 +156,12 @@ public class LevelTests : GameTest
 		Assert.True(crate.GetComponent<SpriteChanger>().enabled);
 		Run("wait 0.2");
 		Assert.Equal("Crate_Broken_2", crate.GetComponent<tk2dSprite>().spriteName);
+		// Enabled again, it plays its one loop again.
+		SpriteChanger anim = crate.GetComponent<SpriteChanger>();
+		anim.enabled = false;
+		anim.enabled = true;
+		Run("wait 0.25");
+		Assert.False(anim.IsInvoking("ChangeSprite"));
 		NoErrors();
 	}
 

@@ -6,12 +6,11 @@ namespace b3Framework
 	public static class b3Coroutine
 	{
 		/// <summary>
-		/// Waits a frame at a time while the condition does not hold yet, as a modal waits for its
-		/// out animation's callback.
+		/// Waits a frame at a time while the condition holds.
 		/// </summary>
 		public static IEnumerator WaitWhile (Func<bool> condition)
 		{
-			while (!condition ()) {
+			while (condition ()) {
 				yield return null;
 			}
 		}
