@@ -51,9 +51,11 @@ public class ModalTests : GameTest
 	public void CreateLayout1ShowsTheImageTextAndBeamsAsAsked(bool beams)
 	{
 		b3Modal m = NewModal();
+		m.transform.position = new Vector3(300, 100, -5);
 		m.CreateLayout1("Coin_Icon", "Hi", beams);
 
 		Transform layout = m.transform.Find("Layout1(Clone)");
+		Assert.Equal(m.transform.position, layout.position);
 		Assert.Equal("Coin_Icon", layout.Find("Image").GetComponent<tk2dSprite>().spriteName);
 		Assert.Equal(beams, layout.Find("Image/SpinningBeams").gameObject.activeSelf);
 		Assert.Equal("Hi", layout.Find("Text").GetComponent<tk2dTextMesh>().text);
@@ -73,6 +75,14 @@ public class ModalTests : GameTest
 		float y = m.transform.position.y;
 		m.AdjustMargin(new Vector3(0, 10, 0));
 		Assert.Equal(y + 108, m.transform.position.y, 2);
+
+		// A scaleable layout inside the box gets a real place too.
+		b3Layout scaled = new GameObject("Scaled").AddComponent<b3Layout>();
+		scaled.transform.SetParent(m.transform);
+		scaled.scaleable = true;
+		scaled.leftMargin = 15;
+		Run("wait 0.1");
+		Assert.True(float.IsFinite(scaled.transform.position.x) && float.IsFinite(scaled.transform.position.y));
 	}
 }
 
@@ -148,6 +158,73 @@ public class PanelTests : GameTest
 		Assert.Equal(p.currentPos.x, p.transform.position.x);
 	}
 
+	[Fact]
+	public void APlayInOrPlayOutInterruptsAnOutOrInDelayAndAnEmptyOneCallsBackAtOnce()
+	{
+		b3Panel p = FreeCoins(b3Base.b3_TransitionType.Delay);
+		p.PlayIn();
+		Run("wait 0.5");
+		int calls = 0;
+
+		p.PlayOut();
+		Run("wait 0.1");
+		Assert.True(p.PlayIn(() => calls++));
+		Run("wait 0.5");
+		Assert.Equal(1, calls);
+
+		p.PlayOut();
+		Run("wait 0.1");
+		p.TransitionIn.Clear();
+		p.PlayIn(() => calls++);
+		Assert.Equal(2, calls);
+
+		p.TransitionIn = p.TransitionOut;
+		p.PlayIn();
+		Run("wait 0.1");
+		p.TransitionOut = new List<b3Base.b3_TransitionEntry>();
+		p.PlayOut(() => calls++);
+		Assert.Equal(3, calls);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ACallbackCanStartTheNextSequenceWithItsOwnCallback()
+	{
+		b3Panel p = FreeCoins(b3Base.b3_TransitionType.Scale);
+		int calls = 0;
+
+		p.PlayIn(() => p.PlayOut(() => calls++));
+		Run("wait 1");
+
+		Assert.Equal(1, calls);
+		Assert.False(p.isVisible);
+	}
+
+	[Fact]
+	public void DelaysAndTransitionsTakeTheirDurationInRealTimeEvenWithTimeStopped()
+	{
+		b3Panel p = FreeCoins(b3Base.b3_TransitionType.Scale);
+		b3Base.b3_TransitionEntry delay = new b3Base.b3_TransitionEntry { Transition = b3Base.b3_TransitionType.Delay, Duration = 3 };
+		p.TransitionIn = new List<b3Base.b3_TransitionEntry> { delay };
+		int calls = 0;
+
+		p.PlayIn(() => calls++);
+		Run("wait 2.9");
+		Assert.Equal(0, calls);
+		Run("wait 0.2");
+		Assert.Equal(1, calls);
+
+		Time.timeScale = 0;
+		delay.Duration = 0.2f;
+		p.TransitionOut.Insert(0, delay);
+		p.PlayOut(() => calls++);
+		Run("wait 0.3");
+		Assert.InRange(p.transform.localScale.y, 0.01f, 0.99f);
+		Run("wait 0.2");
+		Assert.Equal(2, calls);
+		Assert.Equal(0, p.transform.localScale.y);
+	}
+
 	[Theory]
 	[InlineData(b3Base.b3_TransitionType.RightSlide)]
 	[InlineData(b3Base.b3_TransitionType.Scale)]
@@ -193,6 +270,11 @@ public class ServiceTests : GameTest
 	[Fact]
 	public void AudioPlaysEffectsAndMusicAndStopsThemAll()
 	{
+		// A fade can be the first music call.
+		string shop = Music("Shop_Theme");
+		b3Audio.PreloadMusic(shop);
+		b3Audio.FadeIn(shop, 1);
+		Assert.Equal(shop, b3Audio.CurrentMusicName());
 		Boot();
 		Dictionary<string, AudioClip> cache = (Dictionary<string, AudioClip>)typeof(b3Audio).GetField("cachedClips", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		b3Audio.PreloadSFX("Alarm", "CoinCollect");
@@ -214,7 +296,6 @@ public class ServiceTests : GameTest
 
 		AudioSource music = GameObject.Find("b3Obj").GetComponent<AudioSource>();
 		b3Audio.UpdateMusicVolume(0.5f);
-		string shop = Music("Shop_Theme");
 		b3Audio.PlayMusic(shop);
 		Assert.Equal(shop, b3Audio.CurrentMusicName());
 		b3Audio.FadeOut(shop, 1);
@@ -225,12 +306,21 @@ public class ServiceTests : GameTest
 		Assert.True(music.volume >= 0.5f);
 
 		b3Audio.PlaySFX("Alarm", 1, true);
+		b3Audio.PlaySFX("Alarm", 1, true);
+		Run("wait 0.1");
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.name == "Alarm");
 		AudioSource ui = Sfx;
 		b3Audio.StopAll();
 		Run("wait 0.1");
 		Assert.False(music.isPlaying);
 		Assert.Null(GameObject.Find("Alarm"));
 		Assert.False(ui);
+
+		// An effect at the same volume plays again after the scene that held its source is gone.
+		b3Lib.LoadLevel("Shutters");
+		Run("wait 0.1");
+		b3Audio.PlaySFX("cash_register", 0.5f);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.oneShots.Any(c => c.name == "cash_register"));
 		NoErrors();
 	}
 
@@ -241,16 +331,20 @@ public class ServiceTests : GameTest
 		List<BannerView> banners = (List<BannerView>)typeof(b3Ads).GetField("bannerView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b3Ads.instance);
 		Assert.Equal(GameData.Config["Advertisement", "Admob", "Android"], banners.Select(b => b.AdUnitId));
 		b3Ads.instance.hide();
+		// A third unit, as a longer config would give.
+		banners.Add(new BannerView("third", AdSize.SmartBanner, AdPosition.Bottom));
 
 		b3Ads.instance.show();
-		Assert.Equal(new[] { true, false }, banners.Select(b => b.Showing));
+		Assert.Equal(new[] { true, false, false }, banners.Select(b => b.Showing));
 		b3Ads.instance.show();
-		Assert.Equal(new[] { false, true }, banners.Select(b => b.Showing));
+		Assert.Equal(new[] { false, true, false }, banners.Select(b => b.Showing));
+		b3Ads.instance.show();
+		Assert.Equal(new[] { false, false, true }, banners.Select(b => b.Showing));
 		b3Ads.instance.hide();
-		Assert.Equal(new[] { false, false }, banners.Select(b => b.Showing));
+		Assert.Equal(new[] { false, false, false }, banners.Select(b => b.Showing));
 		Run("net off");
 		b3Ads.instance.show();
-		Assert.Equal(new[] { false, false }, banners.Select(b => b.Showing));
+		Assert.Equal(new[] { false, false, false }, banners.Select(b => b.Showing));
 	}
 
 	[Theory]
@@ -288,6 +382,7 @@ public class HelperTests : GameTest
 		b3Lib.CallMethod<GameData>("Magnet", 4, null);
 		Assert.Equal(4, GameData.Magnet);
 		Assert.Equal(4, b3Lib.CallMethod<GameData>("Magnet", null));
+		Assert.Same(tk2dCamera.Instance, b3Lib.CallMethod<tk2dCamera>("Instance", null));
 
 		b3Lib.LoadLevel("Shutters");
 		Run("wait 0.1");

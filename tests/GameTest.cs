@@ -27,6 +27,7 @@ public abstract class GameTest : IDisposable
 		PowerItemManager.shuttersOpen = false;
 		foreach (string audio in new[] { "loopedSFX", "cachedClips", "volumeSource" })
 			((System.Collections.IDictionary)typeof(b3Framework.b3Audio).GetField(audio, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		typeof(b3Framework.b3Audio).GetField("music", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	public void Dispose()

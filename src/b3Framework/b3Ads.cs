@@ -304,9 +304,8 @@ namespace b3Framework
 				{
 					if(bannerView.Count > 1)
 					{
-						// Hides the mirror index, which equals the previously shown banner only
-						// when there are exactly two; with more, other banners can stay visible.
-						bannerView[(bannerView.Count - showBanner - 1)].Hide();
+						// Hides the index before this one, the banner shown last.
+						bannerView[(showBanner + bannerView.Count - 1) % bannerView.Count].Hide();
 					}
 					
 					bannerView[showBanner].Show();

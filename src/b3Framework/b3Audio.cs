@@ -106,12 +106,12 @@ namespace b3Framework
 			{
 				if(loop)
 				{
+						// A loop already playing under this name is stopped, so this one restarts it.
+						StopLoopedSFX(audioName);
 						AudioSource s = new GameObject().AddComponent<AudioSource>();
 						s.name = audioName;
 						s.loop = loop;
 						s.volume = (percentageVolume * audioManagerVolume);
-						// Adding a second loop with the same name throws because the key already
-						// exists; stop the first loop before restarting it.
 						loopedSFX.Add(audioName, s);
 						
 						s.clip = cachedClips[audioName];
@@ -121,8 +121,9 @@ namespace b3Framework
 				{
 					if(percentageVolume != 1)
 					{
-						if(!volumeSource.ContainsKey(percentageVolume))
-							volumeSource.Add(percentageVolume, new GameObject().AddComponent<AudioSource>());
+						// A source destroyed with an earlier scene is made again.
+						if(!volumeSource.ContainsKey(percentageVolume) || volumeSource[percentageVolume] == null)
+							volumeSource[percentageVolume] = new GameObject().AddComponent<AudioSource>();
 						
 						volumeSource[percentageVolume].playOnAwake = false;
 						volumeSource[percentageVolume].clip = cachedClips[audioName];
@@ -223,8 +224,8 @@ namespace b3Framework
 		static IEnumerator FadeInMusic(string musicName, float time, bool loop = true, float speed = 1)
 		{
 			float t = 0;
-			// Uses music directly, so a fade before any PlayMusic or FindMusic call throws on
-			// null. Only a cached clip switches the track.
+			// Only a cached clip switches the track.
+			if(music == null) FindMusic();
 			music.volume = 0;
 			if(cachedClips.ContainsKey(musicName) && music.clip != cachedClips[musicName]) PlayMusic(musicName, loop, speed); 
 			while(t < musicVol)
@@ -248,6 +249,7 @@ namespace b3Framework
 			// Volume first jumps to musicVol, then falls linearly to zero or just below over time
 			// seconds; the clip is not stopped.
 			float t = musicVol;
+			if(music == null) FindMusic();
 			music.volume = musicVol;
 			if(cachedClips.ContainsKey(musicName) && music.clip != cachedClips[musicName]) PlayMusic(musicName, loop, speed);
 			while(t > 0)

@@ -18,7 +18,7 @@ namespace b3Framework {
 
 		private enum b3_Animation {
 			Idle,
-			Delay,
+			DelayIn, DelayOut,
 			ScaleIn, ScaleOut,
 			FadeIn, FadeOut,
 			LeftSlideIn, LeftSlideOut,
@@ -96,7 +96,7 @@ namespace b3Framework {
 			b3_Animation r;
 			switch (a) {
 			case b3_TransitionType.Delay:
-				r = b3_Animation.Delay;
+				r = b ? b3_Animation.DelayIn : b3_Animation.DelayOut;
 				break;
 			case b3_TransitionType.Fade:
 				r = b ? b3_Animation.FadeIn : b3_Animation.FadeOut;
@@ -186,16 +186,18 @@ namespace b3Framework {
 		
 		public bool PlayIn(UnityAction callback) {
 			savePos();
-			callbackFunction = callback;
-			// Returns false only when the first In step is already playing. Any other running
-			// sequence is stopped and reversed from its current state.
+			// Returns false only when the first In step is already playing, and then keeps that
+			// sequence's callback. Any other running sequence is stopped and reversed from its
+			// current state.
 			if (state == b3_State.Idle) {
+				callbackFunction = callback;
 				state = b3_State.Animating;
 				Consume(TransitionIn, 0, true);
 			} else {
-				if (state == b3_State.Animating)
+				if (state == b3_State.Animating && TransitionIn.Count > 0)
 					if (currentAnimation == AnimationType(TransitionIn[0].Transition, true))
 						return false;
+				callbackFunction = callback;
 				StopAllCoroutines();
 				state = b3_State.Cancelling;
 				Consume(TransitionIn, 0, true);
@@ -213,15 +215,16 @@ namespace b3Framework {
 		
 		public bool PlayOut(UnityAction callback) {
 			savePos();
-			callbackFunction = callback;
 			// Same rules as PlayIn, using the first Out step.
 			if (state == b3_State.Idle) {
+				callbackFunction = callback;
 				state = b3_State.Animating;
 				Consume(TransitionOut, 0, false);
 			} else {
-				if (state == b3_State.Animating)
+				if (state == b3_State.Animating && TransitionOut.Count > 0)
 					if (currentAnimation == AnimationType(TransitionOut[0].Transition, false))
 						return false;
+				callbackFunction = callback;
 				StopAllCoroutines();
 				state = b3_State.Cancelling;
 				Consume(TransitionOut, 0, false);
@@ -275,13 +278,14 @@ namespace b3Framework {
 					break;
 				}
 			} else {
-				// The stored callback runs once, then is replaced by an empty one so it cannot
-				// fire twice.
+				// The stored callback is replaced by an empty one before it runs, so it cannot fire
+				// twice and a sequence it starts keeps its own callback.
 				state = b3_State.Idle;
 				currentAnimation = b3_Animation.Idle;
-				callbackFunction();
+				UnityAction callback = callbackFunction;
 				callbackFunction = delegate {
 				};
+				callback();
 			}
 		}
 		#endregion
@@ -291,8 +295,8 @@ namespace b3Framework {
 		private IEnumerator _delay(List<b3_TransitionEntry> list, int i, UnityAction callback) {
 			float t = 0;
 			while (t < 1) {
-				// Waits a hundredth of Duration per tick, in real time, however timeScale is set.
-				yield return new WaitForSeconds(list[i].Duration / Time.timeScale / 100);
+				// Counts real time a frame at a time, however timeScale is set.
+				yield return null;
 				t += CalcTime(list[i]);
 			}
 			callback();
@@ -512,12 +516,12 @@ namespace b3Framework {
 
 
 		/// <summary>
-		/// Dividing scaled deltaTime by timeScale makes progress follow real time. Example:
+		/// Unscaled deltaTime makes progress follow real time, even while timeScale is 0. Example:
 		/// Duration 0.5 at 60 fps adds about 0.033 per frame, finishing in about 30 frames.
 		/// Duration 0 finishes after one frame.
 		/// </summary>
 		private float CalcTime(b3_TransitionEntry e) {
-			return Time.deltaTime / e.Duration / Time.timeScale;
+			return Time.unscaledDeltaTime / e.Duration;
 		}
 		
 		#endregion

@@ -30,7 +30,7 @@ namespace b3Framework
 		private float width;
 		private float height;
 		private Vector2 boxSize;
-		private Vector2 resize;
+		private Vector2 resize = new Vector2(1, 1);
 
 		/// <summary>
 		/// Starts as a no-op so UpdatePosition can call it even when no parent could be resolved.

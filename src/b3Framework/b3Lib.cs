@@ -38,7 +38,7 @@ namespace b3Framework
 		/// </summary>
 		public static object CallMethod<T>(string methodName, object[] index) 
 		{
-			Type type = Type.GetType(typeof(T).ToString());
+			Type type = typeof(T);
 			return type.GetProperty(methodName).GetValue(null, index);
 		}
 		

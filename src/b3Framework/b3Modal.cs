@@ -182,8 +182,8 @@ namespace b3Framework
 			
 			pfLayout1.transform.localScale = title.scale/1.5f;
 			
-			pfLayout1.transform.localPosition = Vector3.zero;
 			pfLayout1.transform.SetParent(transform);
+			pfLayout1.transform.localPosition = Vector3.zero;
 		}
 
 		public void CreateLayout2() 
@@ -204,7 +204,7 @@ namespace b3Framework
 			foreach (b3Button button in modalButtons) {
 				loopCount ++;		
 				button.anchor = b3Layout.AnchorPositions.NoAnchor;
-				button.transform.localPosition = new Vector3 ((-box.dimensions.x / 2.07f + (box.dimensions.x / 1.035f) * loopCount / (buttonCount + 1)) * 1.25f, -box.dimensions.y / 2.13f, button.transform.position.z);
+				button.transform.localPosition = new Vector3 ((-box.dimensions.x / 2.07f + (box.dimensions.x / 1.035f) * loopCount / (buttonCount + 1)) * 1.25f, -box.dimensions.y / 2.13f, button.transform.localPosition.z);
 			}
 		}
 		

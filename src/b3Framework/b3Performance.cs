@@ -47,7 +47,7 @@ namespace b3Framework {
 			
 			if (text != null) 
 			{ 
- 				if (debugMode)
+ 				if (debugMode && fpsMeasurer == null)
 				{
 					fpsMeasurer = StartCoroutine(FPSMeasurer()); 
 				}
@@ -143,6 +143,10 @@ namespace b3Framework {
 		private void DestroyObject()
 		{
 			GameObject toDestroy = GameObject.FindGameObjectWithTag("Obstacle");
+			// Deactivated at once, since Destroy waits for the frame's end and the next call would
+			// find the same object again.
+			if (toDestroy != null)
+				toDestroy.SetActive(false);
 			Destroy(toDestroy);
 		}
 	}

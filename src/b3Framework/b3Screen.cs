@@ -66,10 +66,11 @@ namespace b3Framework
 		}
 
 		/// <summary>
-		/// Leaves currentScreen set, so it may name a screen no longer registered.
+		/// Clears currentScreen too, so the next screen shown hides no screen that is gone.
 		/// </summary>
 		public static void ClearScreenNames() {
 			allScreenNames.Clear();
+			currentScreen = null;
 		}
 	}
 }

@@ -47,6 +47,7 @@ namespace b3Framework
 			}
 
 			byte[] dataToSave = screenTexture.EncodeToPNG ();
+			Destroy (screenTexture);
 
 			File.WriteAllBytes (imagePath, dataToSave);
 

@@ -82,7 +82,7 @@ namespace UnityEngine
 			roots.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear(); behaviours.Clear(); loads.Clear(); later.Clear();
 			Errors.Clear(); Logs.Clear();
 			time = 0; frame = 0; QuitRequested = false;
-			Time.deltaTime = 0; Time.timeScale = 1;
+			Time.deltaTime = 0; Time.unscaledDeltaTime = 0; Time.timeScale = 1;
 			Input.Clear();
 			Resources.Clear();
 			Physics2D.Clear();
@@ -156,6 +156,7 @@ namespace UnityEngine
 		/// invokes, end of frame, destroys.</summary>
 		public static void Step()
 		{
+			Time.unscaledDeltaTime = FrameTime;
 			Time.deltaTime = FrameTime * Time.timeScale;
 			time += Time.deltaTime;
 			frame++;
@@ -268,7 +269,8 @@ namespace UnityEngine
 			GameObject go = o as GameObject;
 			if (go == null)
 			{
-				Component c = (Component)o;
+				Component c = o as Component;
+				if (c == null) { o.destroyed = true; return; }
 				if (c is Transform) { DestroyNow(c.gameObject); return; }
 				Deactivate(c);
 				if (c is Behaviour && ((Behaviour)c).awoken) Messages.Call((Behaviour)c, "OnDestroy");

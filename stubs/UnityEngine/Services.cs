@@ -13,6 +13,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; internal set; }
+		public static float unscaledDeltaTime { get; internal set; }
 		public static float timeScale { get; set; } = 1;
 	}
 
