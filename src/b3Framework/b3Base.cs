@@ -92,35 +92,35 @@ namespace b3Framework {
 		/// Maps an entry type and direction to the animation tag. PlayIn and PlayOut compare this
 		/// tag to ignore a repeat request for the sequence already running.
 		/// </summary>
-		private b3_Animation AnimationType(b3_TransitionType a, bool b) {
-			b3_Animation r;
-			switch (a) {
+		private b3_Animation AnimationType(b3_TransitionType transition, bool animateIn) {
+			b3_Animation animation;
+			switch (transition) {
 			case b3_TransitionType.Delay:
-				r = b ? b3_Animation.DelayIn : b3_Animation.DelayOut;
+				animation = animateIn ? b3_Animation.DelayIn : b3_Animation.DelayOut;
 				break;
 			case b3_TransitionType.Fade:
-				r = b ? b3_Animation.FadeIn : b3_Animation.FadeOut;
+				animation = animateIn ? b3_Animation.FadeIn : b3_Animation.FadeOut;
 				break;
 			case b3_TransitionType.Scale:
-				r = b ? b3_Animation.ScaleIn : b3_Animation.ScaleOut;
+				animation = animateIn ? b3_Animation.ScaleIn : b3_Animation.ScaleOut;
 				break;
 			case b3_TransitionType.TopSlide:
-				r = b ? b3_Animation.TopSlideIn : b3_Animation.TopSlideOut;
+				animation = animateIn ? b3_Animation.TopSlideIn : b3_Animation.TopSlideOut;
 				break;
 			case b3_TransitionType.LeftSlide:
-				r = b ? b3_Animation.LeftSlideIn : b3_Animation.LeftSlideOut;
+				animation = animateIn ? b3_Animation.LeftSlideIn : b3_Animation.LeftSlideOut;
 				break;
 			case b3_TransitionType.RightSlide:
-				r = b ? b3_Animation.RightSlideIn : b3_Animation.RightSlideOut;
+				animation = animateIn ? b3_Animation.RightSlideIn : b3_Animation.RightSlideOut;
 				break;
 			case b3_TransitionType.BottomSlide:
-				r = b ? b3_Animation.BottomSlideIn : b3_Animation.BottomSlideOut;
+				animation = animateIn ? b3_Animation.BottomSlideIn : b3_Animation.BottomSlideOut;
 				break;
 			default:
-				r = b3_Animation.Idle;
+				animation = b3_Animation.Idle;
 				break;
 			}
-			return r;	
+			return animation;	
 		}
 		
 		
@@ -245,7 +245,7 @@ namespace b3Framework {
 				// input off.
 				if (animateIn)
 					_enable();
-				UnityAction helpfulName = delegate {
+				UnityAction nextStep = delegate {
 					// Input is switched off after each Out step completes, not only after the last
 					// one.
 					if (!animateIn)
@@ -256,25 +256,25 @@ namespace b3Framework {
 				switch (list[index].Transition) {
 				case b3_TransitionType.Delay:
 				default:
-					StartCoroutine(_delay(list, index, helpfulName));
+					StartCoroutine(_delay(list, index, nextStep));
 					break;
 				case b3_TransitionType.LeftSlide:
-					StartCoroutine(_leftSlide(animateIn, list, index, helpfulName));
+					StartCoroutine(_leftSlide(animateIn, list, index, nextStep));
 					break;
 				case b3_TransitionType.RightSlide:
-					StartCoroutine(_rightSlide(animateIn, list, index, helpfulName));
+					StartCoroutine(_rightSlide(animateIn, list, index, nextStep));
 					break;
 				case b3_TransitionType.TopSlide:
-					StartCoroutine(_topSlide(animateIn, list, index, helpfulName));
+					StartCoroutine(_topSlide(animateIn, list, index, nextStep));
 					break;
 				case b3_TransitionType.BottomSlide:
-					StartCoroutine(_bottomSlide(animateIn, list, index, helpfulName));
+					StartCoroutine(_bottomSlide(animateIn, list, index, nextStep));
 					break;
 				case b3_TransitionType.Fade:
-					StartCoroutine(_fade(animateIn, list, index, helpfulName));
+					StartCoroutine(_fade(animateIn, list, index, nextStep));
 					break;
 				case b3_TransitionType.Scale:
-					StartCoroutine(_vScale(animateIn, list, index, helpfulName));
+					StartCoroutine(_vScale(animateIn, list, index, nextStep));
 					break;
 				}
 			} else {
@@ -304,16 +304,16 @@ namespace b3Framework {
 		}
 
 		 
-		private IEnumerator _rightSlide(bool leftIn, List<b3_TransitionEntry> list, int i, UnityAction callback) {
-			int z;
+		private IEnumerator _rightSlide(bool rightIn, List<b3_TransitionEntry> list, int i, UnityAction callback) {
+			int offset;
 			if (GetComponent<RectTransform>())
-				z = 50;
+				offset = 50;
 			else
-				z = 800;
+				offset = 800;
 			// RectTransforms sit 50 anchored units past the edge; world Transforms sit 800 units
 			// past it. Example: Screen.width 1920 on a RectTransform starts at x 1970.
-			Vector2 s = new Vector2(leftIn ? Screen.width + z : currentPos.x, currentPos.y);
-			Vector2 e = new Vector2(leftIn ? currentPos.x : Screen.width + z, currentPos.y);
+			Vector2 s = new Vector2(rightIn ? Screen.width + offset : currentPos.x, currentPos.y);
+			Vector2 e = new Vector2(rightIn ? currentPos.x : Screen.width + offset, currentPos.y);
 			RectTransform posRT = GetComponent<RectTransform>();
 			Transform posT = GetComponent<Transform>();
 			// When interrupting, start from the current position so the reversal has no jump.
@@ -342,15 +342,15 @@ namespace b3Framework {
 
 		 
 		private IEnumerator _leftSlide(bool leftIn, List<b3_TransitionEntry> list, int i, UnityAction callback) {
-			int z;
+			int offset;
 			if (GetComponent<RectTransform>())
-				z = 50;
+				offset = 50;
 			else
-				z = 800;
+				offset = 800;
 			
 			// Example: Screen.width 1920 on a RectTransform starts at x -1970.
-			Vector2 s = new Vector2(leftIn ? -Screen.width - z : currentPos.x, currentPos.y);
-			Vector2 e = new Vector2(leftIn ? currentPos.x : -Screen.width - z, currentPos.y);
+			Vector2 s = new Vector2(leftIn ? -Screen.width - offset : currentPos.x, currentPos.y);
+			Vector2 e = new Vector2(leftIn ? currentPos.x : -Screen.width - offset, currentPos.y);
 			RectTransform posRT = GetComponent<RectTransform>();
 			Transform posT = GetComponent<Transform>();
 			if (state == b3_State.Cancelling) {
@@ -377,14 +377,14 @@ namespace b3Framework {
 
 		
 		private IEnumerator _topSlide(bool topIn, List<b3_TransitionEntry> list, int i, UnityAction callback) {
-			int z;
+			int offset;
 			if (GetComponent<RectTransform>())
-				z = 50;
+				offset = 50;
 			else
-				z = 800;
+				offset = 800;
 			
-			Vector2 s = new Vector2(currentPos.x, topIn ? Screen.height + z : currentPos.y);
-			Vector2 e = new Vector2(currentPos.x, topIn ? currentPos.y : Screen.height + z);
+			Vector2 s = new Vector2(currentPos.x, topIn ? Screen.height + offset : currentPos.y);
+			Vector2 e = new Vector2(currentPos.x, topIn ? currentPos.y : Screen.height + offset);
 			RectTransform posRT = GetComponent<RectTransform>();
 			Transform posT = GetComponent<Transform>();
 			if (state == b3_State.Cancelling) {
@@ -411,15 +411,15 @@ namespace b3Framework {
 
 		
 		private IEnumerator _bottomSlide(bool bottomIn, List<b3_TransitionEntry> list, int i, UnityAction callback) {
-			int z;
+			int offset;
 			if (GetComponent<RectTransform>())
-				z = 50;
+				offset = 50;
 			else
-				z = 800;
+				offset = 800;
 			
 			// Example: Screen.height 1080 on a RectTransform starts at y -1130.
-			Vector2 s = new Vector2(currentPos.x, bottomIn ? (Screen.height + z) * -1 : currentPos.y);
-			Vector2 e = new Vector2(currentPos.x, bottomIn ? currentPos.y : (Screen.height + z) * -1);
+			Vector2 s = new Vector2(currentPos.x, bottomIn ? (Screen.height + offset) * -1 : currentPos.y);
+			Vector2 e = new Vector2(currentPos.x, bottomIn ? currentPos.y : (Screen.height + offset) * -1);
 			RectTransform posRT = GetComponent<RectTransform>();
 			Transform posT = GetComponent<Transform>();
 			if (state == b3_State.Cancelling) {

@@ -240,7 +240,7 @@ namespace b3Framework {
         {
             // Runs from the ShowScreen completion callback, so it logs the screen current once the
             // transition finishes.
-            b3Singleton<b3Analytics>.instance.LogScreen(b3Screen.CurrentScreen());
+            b3Analytics.instance.LogScreen(b3Screen.CurrentScreen());
         }
         #endregion
 		

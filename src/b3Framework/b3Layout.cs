@@ -14,7 +14,7 @@ namespace b3Framework
 		public float topMargin = 0f;
 		public float bottomMargin = 0f;
 		
-		public AnchorPositions anchor = 0;
+		public AnchorPositions anchor = AnchorPositions.LeftTop;
 		
 		public bool scaleable = false;
 		public bool anchorToNative = false;

@@ -38,8 +38,7 @@ namespace b3Framework
 		/// </summary>
 		public static object CallMethod<T>(string methodName, object[] index) 
 		{
-			Type type = typeof(T);
-			return type.GetProperty(methodName).GetValue(null, index);
+			return typeof(T).GetProperty(methodName).GetValue(null, index);
 		}
 		
 	}

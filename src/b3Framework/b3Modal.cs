@@ -102,7 +102,7 @@ namespace b3Framework
 		/// </summary>
 		public void AddButton (string resourcePath, string title, float width, float height, System.Action action, b3Button.ButtonAnchors anchor = b3Button.ButtonAnchors.CenterMiddle)
 		{
-			b3Button newButton = Instantiate (Resources.Load<b3Button> (resourcePath)) as b3Button;	
+			b3Button newButton = Instantiate (Resources.Load<b3Button> (resourcePath));	
 			modalButtons.Add (newButton);
 			newButton.transform.SetParent (transform);
 			newButton.SetupButton (title, width, height, action);
@@ -120,7 +120,7 @@ namespace b3Framework
 		/// Only Layout1 and Layout2 set anchors; other layouts keep the prefab defaults.
 		/// </summary>
 		public void CreateContent (ModalLayouts ml , string spriteName, string textContent) {
-			tk2dSprite tMeshImage = Instantiate(Resources.Load<tk2dSprite>("Prefabs/ImageTemplate")) as tk2dSprite;
+			tk2dSprite tMeshImage = Instantiate(Resources.Load<tk2dSprite>("Prefabs/ImageTemplate"));
 			tMeshImage.transform.SetParent(transform);
 			tMeshImage.name = spriteName;
 			tMeshImage.scale = title.scale;
@@ -129,7 +129,7 @@ namespace b3Framework
 			b3Layout tMeshImageLayout = tMeshImage.gameObject.GetComponent<b3Layout>();
 			
 			// Lightbeam instantiation
-			tk2dSprite tLightbeamImage = Instantiate(Resources.Load<tk2dSprite>("Prefabs/ImageTemplate")) as tk2dSprite;
+			tk2dSprite tLightbeamImage = Instantiate(Resources.Load<tk2dSprite>("Prefabs/ImageTemplate"));
 			tLightbeamImage.SetSprite("Spinning_light_beams");
 			tLightbeamImage.name = "Light Beam";
 			tLightbeamImage.scale = tMeshImage.scale * .4f;
@@ -137,10 +137,10 @@ namespace b3Framework
 			
 			tLightbeamImage.transform.localPosition = Vector3.zero;
 			
-			Animator tLightbeamImageAnimator = tLightbeamImage.gameObject.AddComponent<Animator>() as Animator;
+			Animator tLightbeamImageAnimator = tLightbeamImage.gameObject.AddComponent<Animator>();
 			tLightbeamImageAnimator.runtimeAnimatorController = Resources.Load("Animations/LightBeam") as RuntimeAnimatorController;
 			
-			tk2dTextMesh tTextMesh = Instantiate(Resources.Load<tk2dTextMesh>("Prefabs/TextTemplate")) as tk2dTextMesh;
+			tk2dTextMesh tTextMesh = Instantiate(Resources.Load<tk2dTextMesh>("Prefabs/TextTemplate"));
 			tTextMesh.transform.SetParent(transform);
 			tTextMesh.scale = title.scale*.75f;
 			tTextMesh.name = "Text";
@@ -171,7 +171,7 @@ namespace b3Framework
 
 		public void CreateLayout1(string image, string text, bool spinningBeams) 
 		{
-			GameObject pfLayout1 = Instantiate(Resources.Load<GameObject>("Prefabs/Modal/Layout1")) as GameObject;
+			GameObject pfLayout1 = Instantiate(Resources.Load<GameObject>("Prefabs/Modal/Layout1"));
 			
 			tk2dSprite sImage = pfLayout1.transform.FindChild("Image").GetComponent<tk2dSprite>();
 			sImage.SetSprite(image);
@@ -188,7 +188,7 @@ namespace b3Framework
 
 		public void CreateLayout2() 
 		{
-			GameObject pfLayout2 = Instantiate(Resources.Load<GameObject>("Prefabs/Modal/Layout2")) as GameObject;
+			GameObject pfLayout2 = Instantiate(Resources.Load<GameObject>("Prefabs/Modal/Layout2"));
 			
 			pfLayout2.transform.localScale = title.scale/1.5f;
 			pfLayout2.transform.SetParent(transform);

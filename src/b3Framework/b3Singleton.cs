@@ -32,7 +32,7 @@ namespace b3Framework
 		{
 			_ForceSingleton();
 			if (_instance == null) {
-				_instance = b3Singleton<T>.instance;
+				_instance = instance;
 			}
 		}
 
