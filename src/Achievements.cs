@@ -60,10 +60,10 @@ public class Achievements : MonoBehaviour
 	}
 	public static void Died(string objName)
 	{
-		b3Singleton<b3Analytics>.instance.LogEvent("Death", "By", objName, 1L);
-		b3Singleton<b3Analytics>.instance.LogEvent("Death", "Total", GameData.TotalDeaths.ToString(), 1L);
-		b3Singleton<b3Analytics>.instance.LogEvent("Coins", "Total since install", GameData.TotalCoinsPickedUp.ToString(), 1L);
-		b3Singleton<b3Analytics>.instance.LogEvent("Revive", "Total since install", GameData.TotalRevives.ToString(), 1L);
+		b3Analytics.instance.LogEvent("Death", "By", objName, 1L);
+		b3Analytics.instance.LogEvent("Death", "Total", GameData.TotalDeaths.ToString(), 1L);
+		b3Analytics.instance.LogEvent("Coins", "Total since install", GameData.TotalCoinsPickedUp.ToString(), 1L);
+		b3Analytics.instance.LogEvent("Revive", "Total since install", GameData.TotalRevives.ToString(), 1L);
 
 		if (GameData.TotalDeaths >= 5000)
 		{
@@ -216,7 +216,7 @@ public class Achievements : MonoBehaviour
 				b3Log.Log(result);
 				if (result == true)
 				{
-					b3Singleton<b3Analytics>.instance.LogEvent("Achievement", "Unlocked", id, 1L);
+					b3Analytics.instance.LogEvent("Achievement", "Unlocked", id, 1L);
 					GameData.Achievement(value, 1);
 				}
 			});

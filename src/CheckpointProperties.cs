@@ -77,8 +77,8 @@ public class CheckpointProperties : MonoBehaviour
 			{	
 				b3Audio.PlaySFX("checkpoint doors", 1);
 			}
-			// Unlocks only from state 0, so a higher state is never lowered.
-			if (GameData.LevelState(checkpointNumber) == 0)
+			// Unlocks only from Locked, so a higher state is never lowered.
+			if (GameData.LevelState(checkpointNumber) == (int)LevelState.Locked)
 			{
 				GameData.LevelState(checkpointNumber, "Unlocked");
 			}

@@ -10,8 +10,7 @@ public class ClipboardHelper {
     /// </summary>
     private static PropertyInfo GetSystemCopyBufferProperty() {
         if (m_systemCopyBufferProperty == null) {
-            System.Type T = typeof(GUIUtility);
-            m_systemCopyBufferProperty = T.GetProperty("systemCopyBuffer", BindingFlags.Static | BindingFlags.NonPublic);
+            m_systemCopyBufferProperty = typeof(GUIUtility).GetProperty("systemCopyBuffer", BindingFlags.Static | BindingFlags.NonPublic);
             if (m_systemCopyBufferProperty == null)
                 throw new System.Exception("Can't access internal member 'GUIUtility.systemCopyBuffer' it may have been removed / renamed");
         }
@@ -21,8 +20,7 @@ public class ClipboardHelper {
         get {
             PropertyInfo P = GetSystemCopyBufferProperty();
             // The property is static, so it is read with a null target.
-            string result = (string)P.GetValue(null, null);
-            return result;
+            return (string)P.GetValue(null, null);
         }
         set {
             PropertyInfo P = GetSystemCopyBufferProperty();

@@ -79,8 +79,8 @@ public class CreateModal : MonoBehaviour
 		// must not be called before it.
 		if (m == null)
 		{
-			m = Instantiate(UnityEngine.Resources.Load<b3Framework.b3Modal>("Prefabs/Modal/DialogBox")) as b3Modal;
-			dimmer = Instantiate(UnityEngine.Resources.Load<b3Framework.b3Panel>("Prefabs/Modal/Dimmer")) as b3Panel;
+			m = Instantiate(UnityEngine.Resources.Load<b3Framework.b3Modal>("Prefabs/Modal/DialogBox"));
+			dimmer = Instantiate(UnityEngine.Resources.Load<b3Framework.b3Panel>("Prefabs/Modal/Dimmer"));
 			
 			//set up modal for automatic positioning where it is instantiated
 			m.anchor = b3Layout.AnchorPositions.NoAnchor;
@@ -141,7 +141,7 @@ public class CreateModal : MonoBehaviour
 		// gives a local scale of 0.8.
 		if (!cachedContent.ContainsKey(resourceName))
 		{
-			content = Instantiate (UnityEngine.Resources.Load<GameObject> ("Prefabs/Modal/" + resourceName)) as GameObject;
+			content = Instantiate (UnityEngine.Resources.Load<GameObject> ("Prefabs/Modal/" + resourceName));
 			// The name is set to the resource key because HideContent and Quit use content.name to
 			// look the cache back up.
 			content.name = resourceName;

@@ -117,7 +117,7 @@ public class GameManager : MonoBehaviour
 		b3Screen.get ("Down").PlayIn (()=>{
 			// The ad shows when the Down half finishes closing, independent of the caller's
 			// callback on Up.
-			b3Singleton<b3Ads>.instance.show();
+			b3Ads.instance.show();
 		});
 	}
 
@@ -233,7 +233,7 @@ public class GameManager : MonoBehaviour
 			GameData.StartPos = GameData.Checkpoint(n);
 			GameData.Tutorial = false;
 			StartCoroutine (_loadScene("Level"));
-			b3Singleton<b3Analytics>.instance.LogScreen("Start from Level "+n);
+			b3Analytics.instance.LogScreen("Start from Level "+n);
 		}
 	}
 	
@@ -242,7 +242,7 @@ public class GameManager : MonoBehaviour
 		// Additive load, so the previous scene stays until one of the unload methods destroys its
 		// objects.
 		var async = Application.LoadLevelAdditiveAsync(sceneName);
-		b3Singleton<b3Analytics>.instance.LogScreen(sceneName);
+		b3Analytics.instance.LogScreen(sceneName);
 		yield return async;		
 	}
 }

@@ -19,9 +19,8 @@ public class IntroManager : MonoBehaviour {
 	}
 
 	void Start () {
-		b3Singleton<b3Ads>.instance.hide ();
-		string anim = "Take1";
-		AnimatorTimeline.Play(anim, false);
+		b3Ads.instance.hide ();
+		AnimatorTimeline.Play("Take1", false);
 	}
 		
 	public void LoadTutorial(){

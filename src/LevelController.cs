@@ -99,7 +99,6 @@ public class LevelController : MonoBehaviour
     {
         float price = 0;
 
-        price = 0;
         // The price is the sum of every Unlocked level up to and including i, so with levels 2 and
         // 3 Unlocked at 100 each, level 3 costs 200.
         for (int j = 0; j <= i; j++)

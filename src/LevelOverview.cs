@@ -548,7 +548,7 @@ public class LevelOverview : MonoBehaviour {
 			b3Analytics.instance.LogEvent ("Revive", "Bought", "Player Revived", 1);
 
             GameData.DebitBalance("coins", GameData.RevivePrice);
-            GameData.TotalCoinsUsed += (long)GameData.RevivePrice;
+            GameData.TotalCoinsUsed += GameData.RevivePrice;
 
             currentDialogBox = string.Empty;
 

@@ -164,10 +164,10 @@ public class MainMenuOverview : MonoBehaviour {
 	public void PlayMenuTheme(){
 		b3Audio.PlayMusic ("JetSpin_Hustle_Menu_Theme", true, 1.0f);
 		HideBannerAd ();
-		// Walks levels from 0 and stops at the first one whose state is not 2, so
+		// Walks levels from 0 and stops at the first one that is not Watched (playable), so
 		// furthestPlayableCheckpoint is the last level in an unbroken playable run from the start.
 		for (int i = 0; i < GameData.LevelConfig.sheets[0].list.Count; i++) {
-			if(GameData.LevelState(i) == 2){
+			if(GameData.LevelState(i) == (int)LevelState.Watched){
 				furthestPlayableCheckpoint = i;
 			} else {
 				break;
@@ -175,7 +175,7 @@ public class MainMenuOverview : MonoBehaviour {
 		}
 		// The scroll fraction divides by count minus 2, so with 17 levels and level 15 reached the
 		// scroller sits at 15/15 = 1; a config with exactly two levels divides by zero.
-		levelController.levelScroller.SetScrollPercentWithoutEvent ((float)furthestPlayableCheckpoint / (float)(GameData.LevelConfig.sheets[0].list.Count-2));
+		levelController.levelScroller.SetScrollPercentWithoutEvent ((float)furthestPlayableCheckpoint / (GameData.LevelConfig.sheets[0].list.Count-2));
 		if(b3Core.connectedToInternet) {
 			StartCoroutine(DelayShowFreeCoins());
 		}
@@ -254,7 +254,7 @@ public class MainMenuOverview : MonoBehaviour {
 		int suit = GameData.ManSuit;
 		int monkey = GameData.Monkey;
 		int caped = GameData.Superman;
-		int coins = (int)GameData.GetCurrencyBalance("coins");
+		int coins = GameData.GetCurrencyBalance("coins");
 		bool doubler = GameData.DoubleCoins;
 
 		GameData.ClearAll ();

@@ -47,7 +47,7 @@ public class SceneManager : MonoBehaviour {
 
 	/// <summary>
 	/// Slows the game by 0.2 each second, from 1 down to 0.4, before closing the shutters; level 1
-	/// is made playable if its state is still 0.
+	/// is made playable if it is still Locked.
 	/// </summary>
 	IEnumerator DelayLoadLevel(){
         var o = GameObject.Find("Overview").GetComponent<LevelOverview>();
@@ -62,7 +62,7 @@ public class SceneManager : MonoBehaviour {
         yield return new WaitForSeconds(1f);
         o.UpdateGameSpeed(0.4f);
 		yield return new WaitForSeconds (1f);
-		if (GameData.LevelState (1) == 0) {
+		if (GameData.LevelState (1) == (int)LevelState.Locked) {
 			GameData.LevelState (1, "Playable");
 		}
 		// Unloading and loading happen in the shutter-closed callback so the swap is hidden, while

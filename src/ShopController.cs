@@ -190,9 +190,9 @@ public class ShopController : MonoBehaviour {
                 // Coin items that are already SoldOut keep that state here even when coins run
                 // short. Currency items are never NotEnoughCoins, because they are paid with real
                 // money.
-                if ((float)GameData.GetCurrencyBalance("coins") < priceConfig  && !isCurrency && itemButtons[shopItem].value != ShopState.SoldOut) {
+                if (GameData.GetCurrencyBalance("coins") < priceConfig  && !isCurrency && itemButtons[shopItem].value != ShopState.SoldOut) {
                     SetNotEnoughCoinsState(itemButtons[shopItem]);
-                } else if ((float)GameData.GetCurrencyBalance("coins") >= priceConfig  || isCurrency) {
+                } else if (GameData.GetCurrencyBalance("coins") >= priceConfig  || isCurrency) {
                     if (!isCurrency) {
                         SetPurchasableState(itemButtons[shopItem]);
                     } else if (!b3Core.connectedToInternet || !GameData.BillerReady()) {
@@ -242,7 +242,7 @@ public class ShopController : MonoBehaviour {
         string tabConfig = GameData.ShopConfig.sheets[0].list[i].Tab;
         bool isCurrency = GameData.ShopConfig.sheets[0].list[i].isCurrency;
 
-        if ((int)btn.value == (int)ShopState.Purchasable) {
+        if (btn.value == ShopState.Purchasable) {
             // Uncapped items (MaxAmount 0) and cash items get no local count change here.
             if (maxAmountConfig != 0 && !isCurrency) {
                 // Delegates run in the order they are added. AddAmount increments the count before
@@ -294,7 +294,7 @@ public class ShopController : MonoBehaviour {
         if (tabConfig == "Characters") {
             // Purchasable characters also get Selectable, so buying one selects it in the same
             // click.
-            if (btn.value == ShopState.Selectable || btn.value == ShopState.Selected || (int)btn.value == (int)ShopState.Purchasable) {
+            if (btn.value == ShopState.Selectable || btn.value == ShopState.Selected || btn.value == ShopState.Purchasable) {
                 temp += delegate() {
                     Selectable(shopItem);
                 };
@@ -454,7 +454,7 @@ public class ShopController : MonoBehaviour {
             // "a,b" gives a or b.
             string[] sprites = GameData.ShopConfig.sheets[0].list[itemCount].Sprite.Split(new char[] {','});
 
-            tempLayout = (tk2dUILayout)MonoBehaviour.Instantiate(temp);
+            tempLayout = MonoBehaviour.Instantiate(temp);
             tempLayout.transform.localScale = Vector3.one;
 
             tempLayout.name = GameData.ShopConfig.sheets[0].list[itemCount].Title;
@@ -560,8 +560,8 @@ public class ShopController : MonoBehaviour {
             if (!tabAdded.Contains(tabName)) {
                 tabAdded.Add(tabName);
              
-                tempLayout = (tk2dUILayout)MonoBehaviour.Instantiate(tempTabButton);
-                tk2dUILayoutContainerSizer tempItemHolder = (tk2dUILayoutContainerSizer)MonoBehaviour.Instantiate(tempContainer);
+                tempLayout = MonoBehaviour.Instantiate(tempTabButton);
+                tk2dUILayoutContainerSizer tempItemHolder = MonoBehaviour.Instantiate(tempContainer);
                
                 // Header and content share the tab name. SetupClickAction pairs them by this name,
                 // and CreateShopItem finds the content by it.

@@ -96,7 +96,7 @@ public class SiluetSpawner : MonoBehaviour {
 	{
 		for(int i = 0; i < maxClones; i++)
 		{		
-			clones[i] = Instantiate(original) as GameObject;
+			clones[i] = Instantiate(original);
 			clones[i].transform.parent = this.transform;
 			// Clones are laid out from the camera every width times gap apart, e.g. half-width 5
 			// and gap 2 gives steps of 10.
