@@ -4,7 +4,7 @@ public class BlinkingCircleGuide : MonoBehaviour
 {
 	public tk2dSprite blinkingSprite {get {return transform.GetComponent<tk2dSprite>();}}
 	Color colour;
-	float i;
+	float step;
 
 	void Start()
 	{
@@ -21,15 +21,15 @@ public class BlinkingCircleGuide : MonoBehaviour
 		if (colour.a >= 0.5f) 
 		{
 			colour.a = 0.5f;
-			i = -0.01f;
+			step = -0.01f;
 		}
 		if (colour.a <= 0.2f) 
 		{
 			colour.a = 0.2f;
-			i = 0.01f;
+			step = 0.01f;
 		}
 
-		colour.a += i;
+		colour.a += step;
 		blinkingSprite.color = colour;
 	}
 }

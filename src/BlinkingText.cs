@@ -3,7 +3,7 @@ using UnityEngine;
 public class BlinkingText : MonoBehaviour {
 	public tk2dTextMesh blinkingText {get {return transform.GetComponent<tk2dTextMesh>();}}
 	Color colour;
-	float i;
+	float step;
 
 	// Use this for initialization
 	void Start () 
@@ -18,15 +18,15 @@ public class BlinkingText : MonoBehaviour {
 		if (colour.a >= 1) 
 		{
 			colour.a = 1;
-			i = -0.025f;
+			step = -0.025f;
 		}
 		if (colour.a <= 0) 
 		{
 			colour.a = 0;
-			i = 0.025f;
+			step = 0.025f;
 		}
 
-		colour.a += i;
+		colour.a += step;
 		blinkingText.color = colour;
 	}
 }

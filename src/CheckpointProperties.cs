@@ -55,9 +55,9 @@ public class CheckpointProperties : MonoBehaviour
 			// Score is distance times (coins / 10) divided by (revives + 1), in integer maths.
 			// E.g. distance 500, 25 coins, 1 revive: 500 * 2 / 2 = 500. Fewer than 10 coins gives
 			// 0.
-			int temp = (LevelOverview.distance*((LevelOverview.collectedCoins == 0 ? 1 : LevelOverview.collectedCoins)/10))/(LevelOverview.revived+1);
+			int score = (LevelOverview.distance*((LevelOverview.collectedCoins == 0 ? 1 : LevelOverview.collectedCoins)/10))/(LevelOverview.revived+1);
 
-			overview.GetComponent<CreateModal>().CreateGameOver(LevelOverview.distance , temp, LevelOverview.collectedCoins, LevelOverview.revived, true);
+			overview.GetComponent<CreateModal>().CreateGameOver(LevelOverview.distance , score, LevelOverview.collectedCoins, LevelOverview.revived, true);
 
 			// Only new bests are reported to Game Center.
 			if(GameData.BestDistance < LevelOverview.distance)
@@ -65,9 +65,9 @@ public class CheckpointProperties : MonoBehaviour
 				GameData.BestDistance = LevelOverview.distance;
 				overview.GetComponent<GameCenterController>().ReportBestDistance(GameData.BestDistance);
 			}
-			if(GameData.HighScore < temp)
+			if(GameData.HighScore < score)
 			{
-				GameData.HighScore = temp;
+				GameData.HighScore = score;
 				overview.GetComponent<GameCenterController>().ReportBestScore(GameData.HighScore);
 			}
 		}

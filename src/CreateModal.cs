@@ -22,7 +22,7 @@ public class CreateModal : MonoBehaviour
 	private MainMenuOverview mainMenu;
 
 	//the modal type
-	private b3Modal m;
+	private b3Modal modal;
 
 	//the dimmer background to be added to all modals
 	private b3Panel dimmer;
@@ -77,51 +77,51 @@ public class CreateModal : MonoBehaviour
 		// The dialog box and the dimmer are created together on first use and then reused. Because
 		// of this, dimmer is only non-null after Modal has run once, so HidePanel and DestroyModal
 		// must not be called before it.
-		if (m == null)
+		if (modal == null)
 		{
-			m = Instantiate(UnityEngine.Resources.Load<b3Framework.b3Modal>("Prefabs/Modal/DialogBox"));
+			modal = Instantiate(UnityEngine.Resources.Load<b3Framework.b3Modal>("Prefabs/Modal/DialogBox"));
 			dimmer = Instantiate(UnityEngine.Resources.Load<b3Framework.b3Panel>("Prefabs/Modal/Dimmer"));
 			
 			//set up modal for automatic positioning where it is instantiated
-			m.anchor = b3Layout.AnchorPositions.NoAnchor;
+			modal.anchor = b3Layout.AnchorPositions.NoAnchor;
 		}
 
 		//adjust specifications
-		m.anchorToNative = nativeResolution;
-		m.SetSize (width, height);
+		modal.anchorToNative = nativeResolution;
+		modal.SetSize (width, height);
 		// Recentres on the main camera every time, keeping the box's own z so its draw order does
 		// not change.
-		m.transform.position = new Vector3 (Camera.main.transform.position.x, Camera.main.transform.position.y, m.transform.position.z);
-		m.AdjustMargin (new Vector3 (0, yOffset, 0));
+		modal.transform.position = new Vector3 (Camera.main.transform.position.x, Camera.main.transform.position.y, modal.transform.position.z);
+		modal.AdjustMargin (new Vector3 (0, yOffset, 0));
 
-		dimmer.transform.position = new Vector3 (m.transform.position.x, m.transform.position.y, dimmer.transform.position.z);
+		dimmer.transform.position = new Vector3 (modal.transform.position.x, modal.transform.position.y, dimmer.transform.position.z);
 		dimmer.ShowPanel ();
 	
 		// Starts as an empty delegate so the later += calls never combine with null.
-		UnityAction action2 = delegate{};
+		UnityAction openCallback = delegate{};
 
 		//call to update the titlebar position when the parent modal is changed
-		m.UpdateTitlePosition ();
+		modal.UpdateTitlePosition ();
 
 		//add an event to update title position
-		action2 += delegate {
+		openCallback += delegate {
 			// Title and button layout are refreshed again once the panel has opened, because the
 			// size and buttons can change after the first UpdateTitlePosition call.
-			m.UpdateTitlePosition ();
-			m.SetButtonLayout();
+			modal.UpdateTitlePosition ();
+			modal.SetButtonLayout();
 		};
 		
 		//add ad show call to callback on open modal
 		if (showAd)
-			action2 += delegate {
+			openCallback += delegate {
 				b3Ads.instance.show ();
 			};
 
 		if(action != null)
-			action2 += action;
+			openCallback += action;
 
 		//open the pop up
-		m.GetComponent<b3Panel> ().ShowPanel (action2);
+		modal.GetComponent<b3Panel> ().ShowPanel (openCallback);
 	}
 
 	/// <summary>
@@ -130,7 +130,7 @@ public class CreateModal : MonoBehaviour
 	/// </summary>
 	public void Content(string resourceName, float width = 75, float height = 75)
 	{
-		m.DestroyButtons ();
+		modal.DestroyButtons ();
 
 		if (content != null) {
 			content.SetActive(false);
@@ -145,7 +145,7 @@ public class CreateModal : MonoBehaviour
 			// The name is set to the resource key because HideContent and Quit use content.name to
 			// look the cache back up.
 			content.name = resourceName;
-			content.transform.SetParent (m.transform);
+			content.transform.SetParent (modal.transform);
 			content.transform.localScale = new Vector3(width / 100, height / 100, 1);
 			content.transform.localPosition = Vector3.zero;
 			
@@ -163,10 +163,10 @@ public class CreateModal : MonoBehaviour
 	{
 		//hide modal in main scene
 		if (callback != null) {
-			m.GetComponent<b3Panel>().HidePanel(callback);
+			modal.GetComponent<b3Panel>().HidePanel(callback);
 		}
 		else {
-			m.GetComponent<b3Panel>().HidePanel();
+			modal.GetComponent<b3Panel>().HidePanel();
 		}
 
 		dimmer.HidePanel ();
@@ -234,7 +234,7 @@ public class CreateModal : MonoBehaviour
 	/// </summary>
 	public void DestroyModal(bool hideAd)
 	{	
-		m.DestroyButtons ();
+		modal.DestroyButtons ();
 
 		if (hideAd)
 			b3Ads.instance.hide();
@@ -243,7 +243,7 @@ public class CreateModal : MonoBehaviour
 
 		//hide modal in main scene
 		GameObject shown = content;
-		m.GetComponent<b3Panel> ().HidePanel (delegate {
+		modal.GetComponent<b3Panel> ().HidePanel (delegate {
 			HideContent(shown);
 		});
 	}
@@ -370,26 +370,26 @@ public class CreateModal : MonoBehaviour
 	public void CreatePurchaseLevel(string title, int price, int levelNumber)
 	{
 		Modal (false, false, 85, 75, 5, null);
-		m.SetTitle ("Confirm");
+		modal.SetTitle ("Confirm");
 
 		Content ("BuyLevel", 80, 80);
 		content.transform.FindChild ("Text").GetComponent<tk2dTextMesh> ().text = "Unlock " + title + " checkpoint for";
 		content.transform.FindChild ("CoinsValue").GetComponent<tk2dTextMesh> ().text = price.ToString ();
 	
-		m.AddButton ("Prefabs/Modal/RedButton", "Cancel", 60, 60,  delegate{DestroyModal(true);});
-		m.AddButton ("Prefabs/Modal/GreenButton", "Unlock", 60, 60, delegate{PurchaseLevel(levelNumber, price);});
+		modal.AddButton ("Prefabs/Modal/RedButton", "Cancel", 60, 60,  delegate{DestroyModal(true);});
+		modal.AddButton ("Prefabs/Modal/GreenButton", "Unlock", 60, 60, delegate{PurchaseLevel(levelNumber, price);});
 	}
 
 	public void CreateFreeCoins()
 	{
 		Modal (false, false, 85, 75, 5, null);
-		m.SetTitle ("Free Coins");
+		modal.SetTitle ("Free Coins");
 
 		Content ("Layout1", 75, 75);
 		content.transform.FindChild ("Text").GetComponent<tk2dTextMesh> ().text = "Watch an ad to get " + GameData.WatchVideoReward + " coins?";
 
-		m.AddButton ("Prefabs/Modal/RedButton", "Cancel", 60, 60, delegate{DestroyModal(true);});
-		m.AddButton ("Prefabs/Modal/GreenButton", "Watch", 60, 60, delegate{FreeCoinAd ();});
+		modal.AddButton ("Prefabs/Modal/RedButton", "Cancel", 60, 60, delegate{DestroyModal(true);});
+		modal.AddButton ("Prefabs/Modal/GreenButton", "Watch", 60, 60, delegate{FreeCoinAd ();});
 	}
 
 	public void CreateBuyCoins()
@@ -398,11 +398,11 @@ public class CreateModal : MonoBehaviour
 			// Buy Coins is shown only when the biller is ready; otherwise it falls back to the
 			// Offline box with BuyCoins as the return path.
 			Modal (true, true, 85, 70, 4.9f, null);
-			m.SetTitle ("Buy Coins");
+			modal.SetTitle ("Buy Coins");
 
 			Content ("BuyCoins", 75, 75);
-			m.AddButton ("Prefabs/Modal/RedButton", "Cancel", 60, 60, delegate {CancelBuyCoins ();});
-			m.AddButton ("Prefabs/Modal/GreenButton", "Buy", 60, 60, delegate {BuyCoins ();});
+			modal.AddButton ("Prefabs/Modal/RedButton", "Cancel", 60, 60, delegate {CancelBuyCoins ();});
+			modal.AddButton ("Prefabs/Modal/GreenButton", "Buy", 60, 60, delegate {BuyCoins ();});
 		} else {
 			CreateOffline("BuyCoins");
 		}
@@ -411,13 +411,13 @@ public class CreateModal : MonoBehaviour
 	public void CreateGoToStore(string text)
 	{
 		Modal (false, false, 85, 75, 5, null);
-		m.SetTitle ("Get Coins");
+		modal.SetTitle ("Get Coins");
 
 		Content ("GoToStore", 75, 75);
 		content.transform.FindChild ("Text").GetComponent<tk2dTextMesh> ().text = text;
 
-		m.AddButton ("Prefabs/Modal/RedButton", "Cancel", 60, 60, delegate {DestroyModal(false);});
-		m.AddButton ("Prefabs/Modal/GreenButton", "Get Coins", 60, 60, delegate {GoToStore ();});
+		modal.AddButton ("Prefabs/Modal/RedButton", "Cancel", 60, 60, delegate {DestroyModal(false);});
+		modal.AddButton ("Prefabs/Modal/GreenButton", "Get Coins", 60, 60, delegate {GoToStore ();});
 	}
 
 	/// <summary>
@@ -427,7 +427,7 @@ public class CreateModal : MonoBehaviour
 	{	
 		b3Ads.instance.show ();
 		Modal (true, false, 85, 75, 5, null);
-		m.SetTitle ("Paused");
+		modal.SetTitle ("Paused");
 
 		Content ("Pause", 75, 75);
 
@@ -446,39 +446,39 @@ public class CreateModal : MonoBehaviour
 			sfxSlider.OnScroll += delegate(tk2dUIScrollbar obj) {UpdateSFXVolume ();};
 		}
 		
-		m.AddButton (button1ImageResourePath, "Quit", 60, 60, delegate{Quit();} );
+		modal.AddButton (button1ImageResourePath, "Quit", 60, 60, delegate{Quit();} );
 
 		// Retry is left out during the tutorial.
 		if(!GameData.Tutorial)
-			m.AddButton (button2ImageResourePath, "Retry", 60, 60, delegate{CreateRetry();});
+			modal.AddButton (button2ImageResourePath, "Retry", 60, 60, delegate{CreateRetry();});
 		
-		m.AddButton (button2ImageResourePath, "Continue", 60, 60, delegate{Continue();} );
+		modal.AddButton (button2ImageResourePath, "Continue", 60, 60, delegate{Continue();} );
 	}
 
 	public void CreateRetry()
 	{
 		Modal (true, true, 75, 60, 5, null);
-		m.SetTitle ("Retry");
+		modal.SetTitle ("Retry");
 
 		Content ("Quit", 75, 75);
 		content.transform.FindChild ("Text").GetComponent<tk2dTextMesh> ().text = "Are you sure you want to retry?";
 
-		m.AddButton (button1ImageResourePath, "Cancel", 60, 60, delegate{CreatePause();});
-		m.AddButton (button2ImageResourePath, "Retry", 60, 60, delegate{overview.Restart();});
+		modal.AddButton (button1ImageResourePath, "Cancel", 60, 60, delegate{CreatePause();});
+		modal.AddButton (button2ImageResourePath, "Retry", 60, 60, delegate{overview.Restart();});
 	}
 
 	public void CreateRevive()
 	{
 		Modal (true, false, 85, 75, 5, null);
-		m.SetTitle ("Revive");
+		modal.SetTitle ("Revive");
 
 		Content ("Revive", 75, 75);
 
-		m.AddButton (button1ImageResourePath, "Give Up", 60, 60, delegate{
+		modal.AddButton (button1ImageResourePath, "Give Up", 60, 60, delegate{
 			DestroyModal(false);
 			overview.GameOverBox();	});
 
-		m.AddButton (button2ImageResourePath + "WithCoin", GameData.RevivePrice.ToString(), 60, 60, delegate{Revive();});
+		modal.AddButton (button2ImageResourePath + "WithCoin", GameData.RevivePrice.ToString(), 60, 60, delegate{Revive();});
 	}
 
 	/// <summary>
@@ -535,15 +535,15 @@ public class CreateModal : MonoBehaviour
 		content.transform.FindChild("New Best").gameObject.SetActive (distance > GameData.BestDistance);
 
 		if (!ending) {
-			m.SetTitle ("Game Over");
+			modal.SetTitle ("Game Over");
 	
-			m.AddButton (button1ImageResourePath, "Quit", 60, 60, delegate { Quit (); });
-			m.AddButton (button2ImageResourePath, "Share", 60, 60, delegate { Share (distance); });
-			m.AddButton (button2ImageResourePath, "Retry", 60, 60, delegate { overview.Restart (); });
+			modal.AddButton (button1ImageResourePath, "Quit", 60, 60, delegate { Quit (); });
+			modal.AddButton (button2ImageResourePath, "Share", 60, 60, delegate { Share (distance); });
+			modal.AddButton (button2ImageResourePath, "Retry", 60, 60, delegate { overview.Restart (); });
 		} else {
-			m.SetTitle ("You did it!");
+			modal.SetTitle ("You did it!");
 
-			m.AddButton(button2ImageResourePath, "Ending", 60, 60,  delegate { 
+			modal.AddButton(button2ImageResourePath, "Ending", 60, 60,  delegate { 
 				overview.GetComponent<SceneManager>().loadEnding();
 				DestroyModal(true); });
 		}
@@ -557,19 +557,19 @@ public class CreateModal : MonoBehaviour
 	public void CreateQuit()
 	{
 		Modal (true, true, 75, 60, 5, null);
-		m.SetTitle ("Quit");
+		modal.SetTitle ("Quit");
 
 		Content ("Quit", 75, 75);
 		content.transform.FindChild ("Text").GetComponent<tk2dTextMesh> ().text = "Are you sure you want to quit?";
 
-		m.AddButton (button1ImageResourePath, "Cancel", 60, 60, delegate{CancelQuit();});
-		m.AddButton (button2ImageResourePath, "Quit", 60, 60, delegate{LoadMainMenu();});
+		modal.AddButton (button1ImageResourePath, "Cancel", 60, 60, delegate{CancelQuit();});
+		modal.AddButton (button2ImageResourePath, "Quit", 60, 60, delegate{LoadMainMenu();});
 	}
 
 	public void CreatePowerups()
 	{
 		Modal (true, true, 85, 70, 3.9f, null);
-		m.SetTitle ("Power Ups");
+		modal.SetTitle ("Power Ups");
 
 
 		Content ("Powerups", 100, 100);
@@ -577,18 +577,18 @@ public class CreateModal : MonoBehaviour
 		calledFromBox = content.name;
 
 		content.GetComponent<PowerItemManager> ().Show ();
-		m.AddButton (button2ImageResourePath, "Play", 60, 60, delegate{SkipPowerupCountdown();});
+		modal.AddButton (button2ImageResourePath, "Play", 60, 60, delegate{SkipPowerupCountdown();});
 	}
 
 	public void CreateResetProfile()
 	{
 		Modal (false, false, 85, 75, 5, null);
-		m.SetTitle ("Reset Profile");
+		modal.SetTitle ("Reset Profile");
 
 		Content ("ResetProfile", 75, 75);
 
-		m.AddButton (button1ImageResourePath, "No", 55, 55, delegate{DestroyModal(false);});
-		m.AddButton (button2ImageResourePath, "Yes", 55, 55, delegate{ResetProfile();});
+		modal.AddButton (button1ImageResourePath, "No", 55, 55, delegate{DestroyModal(false);});
+		modal.AddButton (button2ImageResourePath, "Yes", 55, 55, delegate{ResetProfile();});
 	}
 
 	/// <summary>
@@ -598,23 +598,23 @@ public class CreateModal : MonoBehaviour
 	public void CreatePurchasesRestored(bool success)
 	{
 		Modal (false, false, 85, 75, 5, null);
-		m.SetTitle ("Restore");
+		modal.SetTitle ("Restore");
 
 		Content ("PurchasesRestored", 75, 75);
 		content.transform.FindChild ("Text").GetComponent<tk2dTextMesh> ().text = success ? "Purchases" + '\n' + "Restored" : "Failed";
 
-		m.AddButton (button2ImageResourePath, "OK", 60, 60, delegate{DestroyModal(false);});
+		modal.AddButton (button2ImageResourePath, "OK", 60, 60, delegate{DestroyModal(false);});
 	}
 
 	public void CreateLockedLevel()
 	{
 		Modal (false, false, 85, 75, 5, null);
-		m.SetTitle ("Level Locked");
+		modal.SetTitle ("Level Locked");
 
 
 		Content ("LockedLevel", 90, 90);
 
-		m.AddButton (button2ImageResourePath, "OK", 60, 60, delegate{DestroyModal(true);});
+		modal.AddButton (button2ImageResourePath, "OK", 60, 60, delegate{DestroyModal(true);});
 	}
 
 	/// <summary>
@@ -624,7 +624,7 @@ public class CreateModal : MonoBehaviour
 	public void CreateOffline(string screen)
 	{
 		Modal (false, false, 85, 75, 5, null);
-		m.SetTitle ("Oops...");
+		modal.SetTitle ("Oops...");
 
 		Content ("Offline", 75, 75);
 		tk2dTextMesh heading = content.transform.FindChild ("Connection")
@@ -637,7 +637,7 @@ public class CreateModal : MonoBehaviour
 			heading.text = "Connection Error!";
 			message.text = "You're offline";
 
-			m.AddButton (button1ImageResourePath, "Cancel", 60, 60, delegate{DestroyModal(false);});
+			modal.AddButton (button1ImageResourePath, "Cancel", 60, 60, delegate{DestroyModal(false);});
 		} 
 		else if (screen == "Powerup") 
 		{
@@ -645,7 +645,7 @@ public class CreateModal : MonoBehaviour
 
 			heading.text = "Connection Error!";
 			message.text = "You're offline. Connect to buy coins";
-			m.AddButton (button1ImageResourePath, "Cancel", 60, 60, delegate{CreatePowerups();});
+			modal.AddButton (button1ImageResourePath, "Cancel", 60, 60, delegate{CreatePowerups();});
 		}
 		else if (screen == "Revive") 
 		{
@@ -653,40 +653,40 @@ public class CreateModal : MonoBehaviour
 
 			heading.text = "Connection Error!";
 			message.text = "You're offline. Connect to buy coins";
-			m.AddButton (button1ImageResourePath, "Cancel", 60, 60, delegate{overview.ShowReviveBox();});
+			modal.AddButton (button1ImageResourePath, "Cancel", 60, 60, delegate{overview.ShowReviveBox();});
 		}
 		else if (screen == "GameOver") 
 		{
 			heading.text = "Connection Error!";
 			message.text = "You're offline";
 			
-			m.AddButton (button1ImageResourePath, "Cancel", 60, 60, delegate{overview.GameOverBox();});
+			modal.AddButton (button1ImageResourePath, "Cancel", 60, 60, delegate{overview.GameOverBox();});
 		} 
 		else if (screen == "BuyCoins") 
 		{
 			heading.text = "Connection Error!";
 			message.text = "Unable to connect to store";
-			m.AddButton (button1ImageResourePath, "Cancel", 60, 60, delegate{CancelBuyCoins();});
+			modal.AddButton (button1ImageResourePath, "Cancel", 60, 60, delegate{CancelBuyCoins();});
 		}
 
-		m.AddButton (button2ImageResourePath, "Retry", 60, 60, delegate{CheckConnection(screen);});
+		modal.AddButton (button2ImageResourePath, "Retry", 60, 60, delegate{CheckConnection(screen);});
 	}
 
 	public void CreateExitGame()
 	{
 		Modal (false, false, 85, 75, 5, null);
-		m.SetTitle ("Exit Game");
+		modal.SetTitle ("Exit Game");
 
 		Content ("ExitGame", 75, 75);
 
-		m.AddButton (button1ImageResourePath, "Cancel", 60, 60, delegate{DestroyModal(false);});
-		m.AddButton (button2ImageResourePath, "Exit", 60, 60, delegate{ExitGame();});
+		modal.AddButton (button1ImageResourePath, "Cancel", 60, 60, delegate{DestroyModal(false);});
+		modal.AddButton (button2ImageResourePath, "Exit", 60, 60, delegate{ExitGame();});
 	}
 
 	public void CreateConnectionSuccesful(string screen)
 	{
 		Modal (false, false, 85, 75, 5, null);
-		m.SetTitle ("Connected");
+		modal.SetTitle ("Connected");
 
 		Content ("ConnectionSuccessful", 75, 75);
 		
@@ -694,52 +694,52 @@ public class CreateModal : MonoBehaviour
 		// that matches no branch gets no button.
 		if (screen == "MainMenu") 
 		{			
-			m.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{DestroyModal(false);});
+			modal.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{DestroyModal(false);});
 		} 
 		else if (screen == "Powerup") 
 		{
-			m.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{CreateBuyCoins();});
+			modal.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{CreateBuyCoins();});
 		}
 		else if (screen == "Revive") 
 		{
-			m.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{CreateBuyCoins();});
+			modal.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{CreateBuyCoins();});
 		}
 		else if (screen == "GameOver") 
 		{			
-			m.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{overview.GameOverBox();});
+			modal.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{overview.GameOverBox();});
 		}
 		else if (screen == "BuyCoins") 
 		{
-			m.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{CancelBuyCoins();});
+			modal.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{CancelBuyCoins();});
 		}
 	}
 
 	public void CreateConnectionFailed(string screen)
 	{
 		Modal (false, false, 85, 75, 5, null);
-		m.SetTitle ("Connected Failed");
+		modal.SetTitle ("Connected Failed");
 
 		Content ("ConnectionFailed", 75, 75);
 
 		if (screen == "MainMenu") 
 		{			
-			m.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{DestroyModal(false);});
+			modal.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{DestroyModal(false);});
 		} 
 		else if (screen == "Powerups") 
 		{
-			m.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{CreatePowerups();});
+			modal.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{CreatePowerups();});
 		}
 		else if (screen == "Revive") 
 		{
-			m.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{overview.ShowReviveBox();});
+			modal.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{overview.ShowReviveBox();});
 		}
 		else if (screen == "GameOver") 
 		{			
-			m.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{overview.GameOverBox();});
+			modal.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{overview.GameOverBox();});
 		}
 		else if (screen == "BuyCoins") 
 		{
-			m.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{CancelBuyCoins();});
+			modal.AddButton (button2ImageResourePath, "Ok", 60, 60, delegate{CancelBuyCoins();});
 		}
 	}
 

@@ -10,11 +10,11 @@ public class IntroManager : MonoBehaviour {
 		// Expects exactly Scene1 to Scene6 in the loaded scene; a missing one throws when
 		// SetActive is called on it.
 		for (int i=0; i<6; i++) {
-			s[i] = GameObject.Find ("Scene"+(i+1));
-			s[i].SetActive(false);
+			scenes[i] = GameObject.Find ("Scene"+(i+1));
+			scenes[i].SetActive(false);
 		}
 		
-		s [0].SetActive (true);
+		scenes [0].SetActive (true);
 		b3Audio.UpdateSFXVolume (1f);
 	}
 
@@ -31,15 +31,15 @@ public class IntroManager : MonoBehaviour {
 		});
 	}
 
-	GameObject[] s = new GameObject[6];
+	GameObject[] scenes = new GameObject[6];
 
 	/// <summary>
 	/// i is 1-based and hides scene i-1, so valid values are 2 to 6; ShowScene(3) hides Scene2 and
 	/// shows Scene3.
 	/// </summary>
 	public void ShowScene(int i){
-		s[i-2].SetActive(false);
-		s[i-1].SetActive(true);
+		scenes[i-2].SetActive(false);
+		scenes[i-1].SetActive(true);
 	}
 
 	public void PlaySFX(string name, float percentageVolume = 1, bool loop = false){

@@ -37,10 +37,10 @@ public class LevelButton : b3Framework.b3Button
     /// The price and currency flag are only shown for Unlocked; Playable and Locked hide the coin
     /// icon.
     /// </summary>
-    public void SetButton(LevelStateTK2D c, float newPrice, bool Currency, bool watch = false)
+    public void SetButton(LevelStateTK2D state, float newPrice, bool Currency, bool watch = false)
     {
 
-        switch (c)
+        switch (state)
         {
 
             case LevelStateTK2D.Playable:

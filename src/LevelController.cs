@@ -70,19 +70,19 @@ public class LevelController : MonoBehaviour
 
     public void HideNew(b3Button button)
     {
-        GameObject New = button.graphic.transform.FindChild("New").gameObject;
+        GameObject newMarker = button.graphic.transform.FindChild("New").gameObject;
 
         // Showing the marker on a false flag and then setting the flag true means it appears once;
         // the next call hides it.
         if (button == achievement)
         {
-            New.SetActive(!GameData.NewAchievement);
+            newMarker.SetActive(!GameData.NewAchievement);
             GameData.NewAchievement = true;
         }
 
         else if (button == shopButton)
         {
-            New.SetActive(!GameData.NewItem);
+            newMarker.SetActive(!GameData.NewItem);
             GameData.NewItem = true;
         }
     }
@@ -153,11 +153,11 @@ public class LevelController : MonoBehaviour
 
     public void CreateLevelItems()
     {
-        tk2dUILayout buildA = Resources.Load<tk2dUILayout>("Prefabs/MainMenu/Level");
-        tk2dUILayout build = null;
+        tk2dUILayout levelPrefab = Resources.Load<tk2dUILayout>("Prefabs/MainMenu/Level");
+        tk2dUILayout levelLayout = null;
 
         Transform levels = levelScroller.transform.FindChild("Levels");
-        tk2dUILayoutContainerSizer lc = levels.GetComponent<tk2dUILayoutContainerSizer>();
+        tk2dUILayoutContainerSizer sizer = levels.GetComponent<tk2dUILayoutContainerSizer>();
 
         for (int i = 0; i < GameData.LevelConfig.sheets[0].list.Count; i++)
         {
@@ -165,16 +165,16 @@ public class LevelController : MonoBehaviour
             // dictionaries.
             levelcount = i;
 
-            build = Instantiate<tk2dUILayout>(buildA);
-            build.transform.SetParent(levels);
-            build.transform.localScale = Vector3.one;
-            build.name = "Level " + levelcount;
+            levelLayout = Instantiate<tk2dUILayout>(levelPrefab);
+            levelLayout.transform.SetParent(levels);
+            levelLayout.transform.localScale = Vector3.one;
+            levelLayout.name = "Level " + levelcount;
 
-            // The layout must be added before GetButtonState and before lc.Refresh, which sizes
+            // The layout must be added before GetButtonState and before sizer.Refresh, which sizes
             // the container from every added item.
-            lc.AddLayout(build, tk2dUILayoutItem.FixedSizeLayoutItem());
+            sizer.AddLayout(levelLayout, tk2dUILayoutItem.FixedSizeLayoutItem());
 
-            level[i] = build.GetComponent<LevelItem>();
+            level[i] = levelLayout.GetComponent<LevelItem>();
 
             levelButton[i] = level[i].transform.FindChild("LevelButton").GetComponent<LevelButton>();
 
@@ -185,9 +185,9 @@ public class LevelController : MonoBehaviour
             level[i].SetPreview(GameData.LevelConfig.sheets[0].list[levelcount].Background);
         }
 
-        lc.Refresh();
+        sizer.Refresh();
 
-        // Measured after lc.Refresh so the scroll length covers all the new items.
+        // Measured after sizer.Refresh so the scroll length covers all the new items.
         levelScroller.ContentLength = levelScroller.MeasureContentLength();
     }
 

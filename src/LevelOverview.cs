@@ -335,9 +335,9 @@ public class LevelOverview : MonoBehaviour {
         }
     }
 
-    public void UpdateGameSpeed( float mgameSpeed ){
-        b3Core.gameSpeed = mgameSpeed;
-        gameSpeed = mgameSpeed;
+    public void UpdateGameSpeed( float newGameSpeed ){
+        b3Core.gameSpeed = newGameSpeed;
+        gameSpeed = newGameSpeed;
     }
 
     void GenericObjListReset( ref List<GenericObj> list, ref int start, ref int end, ref int limit ){
@@ -354,29 +354,29 @@ public class LevelOverview : MonoBehaviour {
     }
 
     IEnumerator IconCountDown( PowerUp item ){
-        tk2dRadialSprite tmp = (item.left? leftInventory : rightInventory).transform.FindChild ("ButtonGraphic").FindChild ("Icon").GetComponent<tk2dRadialSprite> ();
+        tk2dRadialSprite icon = (item.left? leftInventory : rightInventory).transform.FindChild ("ButtonGraphic").FindChild ("Icon").GetComponent<tk2dRadialSprite> ();
 
         float total = item.duration;
         item.action = "None";
         item.inUse = true;
-        tmp.Value = 0;
+        icon.Value = 0;
 
         // The loop ends once the fill reaches 1, i.e. once duration drops to 0 or below. A total
         // duration of 0 makes duration/total NaN or infinite, and the fill never reaches 1.
-        while (tmp.Value < 1) {
+        while (icon.Value < 1) {
             if ( gameState == GameState.running )
             {
                 // Each wait is 0.1 s, so the extra 0.1 stands for that wait and deltaTime is added
                 // on top. Time spent paused is not subtracted, because the check above skips the
                 // step.
                 item.duration -= Time.deltaTime + 0.1f;
-                tmp.Value = 1 - (item.duration/total);
+                icon.Value = 1 - (item.duration/total);
             }
             yield return new WaitForSeconds (.1f);
         }
 
-        tmp.GetComponent<tk2dRadialSprite> ().color = GameData.hidden;
-        tmp.Value = 0;
+        icon.GetComponent<tk2dRadialSprite> ().color = GameData.hidden;
+        icon.Value = 0;
 
         // The callback undoes the power-up, so it must run before callback is reset to an empty
         // action below.
@@ -1204,18 +1204,18 @@ public class LevelOverview : MonoBehaviour {
     }
 
     public void setInventory( PowerUp pow ){
-        tk2dRadialSprite tmp = (pow.left ? leftInventory : rightInventory).transform.FindChild ("ButtonGraphic").FindChild ("Icon").GetComponent<tk2dRadialSprite> ();
+        tk2dRadialSprite icon = (pow.left ? leftInventory : rightInventory).transform.FindChild ("ButtonGraphic").FindChild ("Icon").GetComponent<tk2dRadialSprite> ();
 
         if ( pow.equipped ) {
-            tmp.color = GameData.visible;
-            tmp.SetSprite ( pow.icon );
+            icon.color = GameData.visible;
+            icon.SetSprite ( pow.icon );
             // Setting a nonzero value before 0 makes the change register, so the radial sprite is
             // redrawn empty.
-            tmp.Value = 0.01f;
-            tmp.Value = 0;
+            icon.Value = 0.01f;
+            icon.Value = 0;
         }
         else {
-            tmp.color = GameData.hidden;
+            icon.color = GameData.hidden;
         }
 
         // Replacing the PowerUp drops its old callback. This should only happen when no effect of

@@ -243,8 +243,8 @@ public class MainMenuOverview : MonoBehaviour {
 	/// costume count, which are read first and written back after ClearAll.
 	/// </summary>
 	public void ResetProfile(bool devReset){
-		int boost = GameData.SmallBoost;
-		int coindoubler = GameData.BigBoost;
+		int smallBoost = GameData.SmallBoost;
+		int bigBoost = GameData.BigBoost;
 		int supersuit = GameData.SuperSuit;
 		int shrinkray = GameData.Shrink;
 		int magnet = GameData.Magnet;
@@ -287,8 +287,8 @@ public class MainMenuOverview : MonoBehaviour {
 			GameData.LevelState (i, "Locked");
 			GameData.LevelPrice(i, (int)GameData.LevelConfig.sheets[0].list[i].Cost);
 		}
-		GameData.SmallBoost = boost;
-		GameData.BigBoost = coindoubler;
+		GameData.SmallBoost = smallBoost;
+		GameData.BigBoost = bigBoost;
 		GameData.SuperSuit = supersuit;
 		GameData.Shrink = shrinkray;
 		GameData.Magnet = magnet;

@@ -81,8 +81,8 @@ public class PlayerCollider : MonoBehaviour {
 	/// <summary>
 	/// Step sizes for the red and alpha blinks; the sign flips at the limits.
 	/// </summary>
-	float i = -0.2f;
-	float a = -0.1f;
+	float redStep = -0.2f;
+	float alphaStep = -0.1f;
 	/// <summary>
 	/// Moves green and blue together between 0.5 and 1 in steps of 0.2, e.g. 1, 0.8, 0.6, 0.5, 0.7,
 	/// so the tint pulses red.
@@ -92,14 +92,14 @@ public class PlayerCollider : MonoBehaviour {
 		if(redColour.g<=0.5f)
 		{
 			redColour.g = 0.5f;
-			i = 0.2f;
+			redStep = 0.2f;
 		}
 		else if(redColour.g>=1f)
 		{
 			redColour.g = 1f;
-			i = -0.2f;
+			redStep = -0.2f;
 		}
-		redColour.g +=i;
+		redColour.g +=redStep;
 		redColour.b = redColour.g;
 		sprite.color = redColour;
 		// superSuit is only looked up outside the tutorial.
@@ -116,14 +116,14 @@ public class PlayerCollider : MonoBehaviour {
 		if(blink.a<=0.5f)
 		{
 			blink.a = 0.5f;
-			a = 0.1f;
+			alphaStep = 0.1f;
 		}
 		else if(blink.a>=0.8f)
 		{
 			blink.a = 0.8f;
-			a = -0.1f;
+			alphaStep = -0.1f;
 		}
-		blink.a +=a;
+		blink.a +=alphaStep;
 		sprite.color = blink;
 		if (superSuit != null)
 			superSuit.color = blink;

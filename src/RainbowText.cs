@@ -7,7 +7,7 @@ public class RainbowText : MonoBehaviour {
 	float blueChanger;
 
 	Color colour = new Color(1,0,0);
-	float i = 0.1f;
+	float step = 0.1f;
 
 	// Use this for initialization
 	void Start () 
@@ -35,12 +35,12 @@ public class RainbowText : MonoBehaviour {
 		{
 			redChanger = 0;
 			blueChanger = 0;
-			greenChanger = i;
+			greenChanger = step;
 		}
 		// yellow to green
 		if (colour.g >= 0.9f && colour.r >= 0.9f && colour.b <= 0.1f) 
 		{
-			redChanger = -i;
+			redChanger = -step;
 			greenChanger = 0;
 			blueChanger = 0;
 		}
@@ -49,19 +49,19 @@ public class RainbowText : MonoBehaviour {
 		{
 			redChanger = 0;
 			greenChanger = 0;
-			blueChanger = i;
+			blueChanger = step;
 		}
 		// cyan to blue
 		if (colour.g >= 0.9f && colour.b >= 0.9f && colour.r <= 0.1f) 
 		{
 			redChanger = 0;
-			greenChanger = -i;
+			greenChanger = -step;
 			blueChanger = 0;
 		}
 		//blue to purple
 		if (colour.g <= 0.1f && colour.b >= 0.9f && colour.g <= 0.1f) 
 		{
-			redChanger = i;
+			redChanger = step;
 			greenChanger = 0;
 			blueChanger = 0;
 		}
@@ -70,7 +70,7 @@ public class RainbowText : MonoBehaviour {
 		{
 			redChanger = 0;
 			greenChanger = 0;
-			blueChanger = -i;
+			blueChanger = -step;
 		}
 	}
 }

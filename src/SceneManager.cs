@@ -35,9 +35,9 @@ public class SceneManager : MonoBehaviour {
 	/// Stops the game, then waits three seconds for the shutters to close before the ending loads.
 	/// </summary>
 	IEnumerator DelayLoadEnding(){
-        var o = GameObject.Find("Overview").GetComponent<LevelOverview>();
+        var overview = GameObject.Find("Overview").GetComponent<LevelOverview>();
 		GameManager.CloseShutters ();
-        o.UpdateGameSpeed(0);
+        overview.UpdateGameSpeed(0);
 		yield return new WaitForSeconds (3f);
         GameManager.CenterShutters();
 		GameManager.unloadLevel();
@@ -50,17 +50,17 @@ public class SceneManager : MonoBehaviour {
 	/// is made playable if it is still Locked.
 	/// </summary>
 	IEnumerator DelayLoadLevel(){
-        var o = GameObject.Find("Overview").GetComponent<LevelOverview>();
+        var overview = GameObject.Find("Overview").GetComponent<LevelOverview>();
 		if (GameData.Tutorial) {
 			b3Audio.FadeOut(b3Audio.CurrentMusicName(), 5.8f, true, 1f);
 		}
-        o.UpdateGameSpeed(1f);
+        overview.UpdateGameSpeed(1f);
 		yield return new WaitForSeconds(1f);
-        o.UpdateGameSpeed(0.8f);
+        overview.UpdateGameSpeed(0.8f);
 		yield return new WaitForSeconds(1f);
-        o.UpdateGameSpeed(0.6f);
+        overview.UpdateGameSpeed(0.6f);
         yield return new WaitForSeconds(1f);
-        o.UpdateGameSpeed(0.4f);
+        overview.UpdateGameSpeed(0.4f);
 		yield return new WaitForSeconds (1f);
 		if (GameData.LevelState (1) == (int)LevelState.Locked) {
 			GameData.LevelState (1, "Playable");
@@ -72,7 +72,7 @@ public class SceneManager : MonoBehaviour {
 			GameManager.unloadLevel ();
 			GameManager.get().load ("Level");
 		});
-        o.UpdateGameSpeed(0f);
+        overview.UpdateGameSpeed(0f);
 		yield return 0;
 	}
 }

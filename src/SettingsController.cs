@@ -37,13 +37,13 @@ public class SettingsController : MonoBehaviour {
         foreach (Transform button in transform.FindChild("TabButtons").transform) {
             // Declared inside the loop so each release handler captures its own array and shows
             // its own tab.
-            GameObject[] t = new GameObject[2];
-            t[0] = button.gameObject;
-            t[0].GetComponent<tk2dUIItem>().OnRelease += delegate {
-                ShowTab(t[0].name);
+            GameObject[] tab = new GameObject[2];
+            tab[0] = button.gameObject;
+            tab[0].GetComponent<tk2dUIItem>().OnRelease += delegate {
+                ShowTab(tab[0].name);
             };
             // Add throws on a duplicate key, so tab button names must be unique.
-            tabs.Add(button.name, t);
+            tabs.Add(button.name, tab);
         }
 
         foreach (Transform content in transform.FindChild("TabContents").transform) {

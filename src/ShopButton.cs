@@ -117,7 +117,7 @@ public class ShopButton : b3Button {
     }
 
     public void SetText(float newPrice, bool currency, string currencyPrice = "") {
-        float test = newPrice / 1000f;
+        float thousands = newPrice / 1000f;
 
         if (currency) {
             // Real-currency text is shown as passed, with scale and position reset and no coin
@@ -128,13 +128,13 @@ public class ShopButton : b3Button {
             CoinIcon.gameObject.SetActive(false);
         }
         else {
-            // Coin prices get one thousands separator: 12345 gives test 12.345, remainder (12.345
-            // - 12) * 1000 = 345, text "12,345". Only one comma is inserted, so 1234567 shows as
-            // "1234,567". Format "000" rounds float error such as 344.9999 to "345" and keeps
-            // leading zeros, so 5007 gives "5,007".
-            if (test >= 1) {
-                newPrice = (newPrice / 1000f - (int)test) * 1000;
-                PriceText.text = ((int)test).ToString() + "," + newPrice.ToString("000");
+            // Coin prices get one thousands separator: 12345 gives thousands 12.345, remainder
+            // (12.345 - 12) * 1000 = 345, text "12,345". Only one comma is inserted, so 1234567
+            // shows as "1234,567". Format "000" rounds float error such as 344.9999 to "345" and
+            // keeps leading zeros, so 5007 gives "5,007".
+            if (thousands >= 1) {
+                newPrice = (newPrice / 1000f - (int)thousands) * 1000;
+                PriceText.text = ((int)thousands).ToString() + "," + newPrice.ToString("000");
             }
             else {
                 // Below 1000 the float's default string is used, with no padding.

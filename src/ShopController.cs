@@ -69,16 +69,16 @@ public class ShopController : MonoBehaviour {
 
     // Executes for the selected character
     public void SetSelectedState(ShopItem shopItem, ShopButton btn) {
-        tk2dTextMesh getDescrip = shopItem.transform.FindChild("Panel").FindChild("Description").GetComponent<tk2dTextMesh>();
+        tk2dTextMesh description = shopItem.transform.FindChild("Panel").FindChild("Description").GetComponent<tk2dTextMesh>();
 
-        string unlock = getDescrip.text;
+        string unlock = description.text;
 
         // Turns "Unlock X" into "Play as X", keeping the leading space. For example, "Unlock
         // Bankers" becomes "Play as Bankers". After the rewrite the text no longer starts with
         // "Unlock", so repeat calls leave it unchanged.
         if(unlock.StartsWith("Unlock")) {
             unlock = unlock.Replace("Unlock", string.Empty);
-            getDescrip.text = "Play as" + unlock;
+            description.text = "Play as" + unlock;
         }
         
         // The selected character shows the Purchased overlay; selectable ones hide it.
@@ -90,13 +90,13 @@ public class ShopController : MonoBehaviour {
 
     // Executes for the unselected characters
     public void SetSelectableState(ShopItem shopItem, ShopButton btn) {
-        tk2dTextMesh getDescrip = shopItem.transform.FindChild("Panel").FindChild("Description").GetComponent<tk2dTextMesh>();
+        tk2dTextMesh description = shopItem.transform.FindChild("Panel").FindChild("Description").GetComponent<tk2dTextMesh>();
 
-        string unlock = getDescrip.text;
+        string unlock = description.text;
 
         if(unlock.StartsWith("Unlock")) {
             unlock = unlock.Replace("Unlock", string.Empty);
-            getDescrip.text = "Play as" + unlock;
+            description.text = "Play as" + unlock;
         }
 
         shopItem.ShowAmountOwned(false);
@@ -236,7 +236,7 @@ public class ShopController : MonoBehaviour {
     private void SetButtonAction(ShopItem shopItem, ShopButton btn, int i) {
         // The empty delegate lets the others be added with +=, and it leaves a valid no-op action
         // for states that add nothing.
-        Action temp = delegate() { return; };
+        Action clickAction = delegate() { return; };
 
         int maxAmountConfig = GameData.ShopConfig.sheets[0].list[i].MaxAmount;
         string tabConfig = GameData.ShopConfig.sheets[0].list[i].Tab;
@@ -248,45 +248,45 @@ public class ShopController : MonoBehaviour {
                 // Delegates run in the order they are added. AddAmount increments the count before
                 // Selectable reads it. For example, Bankers at 0 becomes 1, and Selectable then
                 // sees ownedCount == 1 and selects it.
-                temp += delegate() {
+                clickAction += delegate() {
                     AddAmount(shopItem, btn, i);
                 };
             }
 
             if (isCurrency) {
-                temp += delegate() {
+                clickAction += delegate() {
                     PurchaseUsingCash(shopItem, btn, i);
                 };
             } else {
-                temp += delegate() {
+                clickAction += delegate() {
                     PurchaseUsingCoins(shopItem, btn, i);
                 };
             }
            
-            temp += delegate() {
+            clickAction += delegate() {
                 overview.RefreshUI();
                 Achievements.BuyItem();
             };
 
             // Only coin purchases are logged here. The amounts are passed as zeros.
             if (!isCurrency) {
-                temp += delegate() {
+                clickAction += delegate() {
                     LogTransaction(shopItem.name, tabConfig);
                 };
             }
         } 
         else if (btn.value == ShopState.NotEnoughCoins) {
-            temp += delegate() {
+            clickAction += delegate() {
                 createModal.CreateGoToStore("You do not have enough coins to purchase this item...");
             };
         }
         else if (btn.value == ShopState.SoldOut) {
-            temp += delegate() {
+            clickAction += delegate() {
                 b3Audio.PlaySFX("sold_out");
             };
         }
         else if (btn.value == ShopState.Offline) {
-            temp += delegate() {
+            clickAction += delegate() {
                 createModal.CreateOffline("MainMenu");
             };
         }
@@ -295,13 +295,13 @@ public class ShopController : MonoBehaviour {
             // Purchasable characters also get Selectable, so buying one selects it in the same
             // click.
             if (btn.value == ShopState.Selectable || btn.value == ShopState.Selected || btn.value == ShopState.Purchasable) {
-                temp += delegate() {
+                clickAction += delegate() {
                     Selectable(shopItem);
                 };
             }
         }
 
-        btn.SetAction(temp, true);
+        btn.SetAction(clickAction, true);
     }
 
     private void PurchaseUsingCoins(ShopItem shopItem, ShopButton btn, int i) {
@@ -392,7 +392,7 @@ public class ShopController : MonoBehaviour {
         b3Analytics.instance.LogTransaction(shopItemName, tabName, 0, 0, 0);
     }
 
-    private void Selectable(ShopItem itemName) {
+    private void Selectable(ShopItem clickedItem) {
         b3Log.Log("Selecting");
 
         int ownedCount = 0;
@@ -423,7 +423,7 @@ public class ShopController : MonoBehaviour {
             // The clicked character is selected when it is Selectable or owned once. Other
             // characters that are Selected or owned are reset to Selectable, so at most one shows
             // Selected.
-            if (itemName == shopItemCycle) {
+            if (clickedItem == shopItemCycle) {
                 if (characters[shopItemCycle].value != ShopState.Selected && (characters[shopItemCycle].value == ShopState.Selectable || ownedCount == 1)) {
                     GameData.SelectedCharacter = shopItemCycle.name;
                     GameData.CharacterSprites = GameData.parsedShopConfig[shopItemCycle.name, "Sprite"];
@@ -444,7 +444,7 @@ public class ShopController : MonoBehaviour {
     // Spawns in the shop item layout as many times as needed
     public  void CreateShopItem() {
         tk2dUILayout tempLayout;
-        tk2dUILayout temp = (tk2dUILayout)Resources.Load("Prefabs/MainMenu/Shopitem", typeof(tk2dUILayout));
+        tk2dUILayout shopItemPrefab = (tk2dUILayout)Resources.Load("Prefabs/MainMenu/Shopitem", typeof(tk2dUILayout));
 
         for (int i = 0; i < GameData.ShopConfig.sheets[0].list.Count; i++) {
             // itemCount is kept in the field because ChangeTitle and ChangeDescription read it.
@@ -454,7 +454,7 @@ public class ShopController : MonoBehaviour {
             // "a,b" gives a or b.
             string[] sprites = GameData.ShopConfig.sheets[0].list[itemCount].Sprite.Split(new char[] {','});
 
-            tempLayout = MonoBehaviour.Instantiate(temp);
+            tempLayout = MonoBehaviour.Instantiate(shopItemPrefab);
             tempLayout.transform.localScale = Vector3.one;
 
             tempLayout.name = GameData.ShopConfig.sheets[0].list[itemCount].Title;

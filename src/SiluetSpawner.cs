@@ -75,7 +75,7 @@ public class SiluetSpawner : MonoBehaviour {
 		}
 	}
 
-	void moveObject(ref GameObject[] clones , ref GameObject item , ref Vector3 speed,float width, float range, int numClones, int index)
+	void moveObject(ref GameObject[] clones , ref GameObject item , ref Vector3 speed,float width, float gap, int numClones, int index)
 	{
 		// A clone keeps moving until its right edge is 10 units past the left side of the screen.
 		if(item.transform.localPosition.x >= - screenWidth - width - 10)
@@ -85,8 +85,8 @@ public class SiluetSpawner : MonoBehaviour {
 		else
 		{
 			// Half the time the gap is the band's own gap, otherwise 1.
-			float rand = (UnityEngine.Random.value>0.5f)?range:1;
-			lastItem(ref clones,ref item,width,rand,numClones,index);
+			float nextGap = (UnityEngine.Random.value>0.5f)?gap:1;
+			lastItem(ref clones,ref item,width,nextGap,numClones,index);
 		}
 		
 	}
@@ -112,25 +112,25 @@ public class SiluetSpawner : MonoBehaviour {
 	{
 		// Finds the clone before this one, wrapping index 0 to the last, so new clones go behind
 		// it in turn.
-		int minusedIndex;
+		int previousIndex;
 		if(index==0)
 		{
-			minusedIndex = numClones -1;
+			previousIndex = numClones -1;
 		}
 		else if(index==numClones)
 		{
-			minusedIndex = 0;
+			previousIndex = 0;
 		}
 		else
 		{
-			minusedIndex = index -1;
+			previousIndex = index -1;
 		}
 
 		// If that clone still pokes past the right edge, goes after it; otherwise starts at the
 		// right edge.
-		if(clones[minusedIndex].transform.position.x+width>= b3Core.actualScreenWidth/2 + UnityEngine.Camera.main.transform.position.x)
+		if(clones[previousIndex].transform.position.x+width>= b3Core.actualScreenWidth/2 + UnityEngine.Camera.main.transform.position.x)
 		{
-			item.transform.position = new Vector3(width+width*gap+clones[minusedIndex].transform.position.x
+			item.transform.position = new Vector3(width+width*gap+clones[previousIndex].transform.position.x
 			                                      ,item.transform.position.y,item.transform.position.z);
 		}
 		else

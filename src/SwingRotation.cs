@@ -9,8 +9,8 @@ public class SwingRotation : MonoBehaviour
 
     int rotationSpeed = 30;
 	public bool clockwise = true;
-	Vector3 zAxis = new Vector3(0, 0, -1);
-	Vector3 zAxis1 = new Vector3(0, 0, 1);
+	Vector3 clockwiseAxis = new Vector3(0, 0, -1);
+	Vector3 counterclockwiseAxis = new Vector3(0, 0, 1);
 
 	void Update()
 	{
@@ -18,11 +18,11 @@ public class SwingRotation : MonoBehaviour
 		{
 			if(clockwise)
 			{
-				transform.Rotate(zAxis * Time.deltaTime * rotationSpeed);
+				transform.Rotate(clockwiseAxis * Time.deltaTime * rotationSpeed);
 			}
 			else
 			{
-				transform.Rotate(zAxis1 * Time.deltaTime * rotationSpeed);
+				transform.Rotate(counterclockwiseAxis * Time.deltaTime * rotationSpeed);
 			}
 		}
 	}

@@ -12,8 +12,8 @@ public class TutorialCharRotate : MonoBehaviour
 	/// <summary>
 	/// A negative z turn is clockwise as seen by the 2D camera.
 	/// </summary>
-	Vector3 zAxis = new Vector3(0, 0, -1);
-	Vector3 zAxis1 = new Vector3(0, 0, 1);
+	Vector3 clockwiseAxis = new Vector3(0, 0, -1);
+	Vector3 counterclockwiseAxis = new Vector3(0, 0, 1);
 
 	void Update()
 	{
@@ -21,7 +21,7 @@ public class TutorialCharRotate : MonoBehaviour
 		{
 			if(clockwise)
 			{
-				transform.Rotate(zAxis * Time.deltaTime * rotationSpeed);
+				transform.Rotate(clockwiseAxis * Time.deltaTime * rotationSpeed);
 
 				// keep players rotation still
 				p1.transform.localRotation = Quaternion.Inverse(transform.transform.localRotation);
@@ -29,7 +29,7 @@ public class TutorialCharRotate : MonoBehaviour
 			}
 			else
 			{
-				transform.Rotate(zAxis1 * Time.deltaTime * rotationSpeed);
+				transform.Rotate(counterclockwiseAxis * Time.deltaTime * rotationSpeed);
 
 				// keep players rotation still
 				p1.transform.localRotation = Quaternion.Inverse(transform.transform.localRotation);

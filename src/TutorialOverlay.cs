@@ -7,7 +7,7 @@ public class TutorialOverlay : MonoBehaviour
 	public GameObject target;
 	public int screenNumber;
 
-	private b3Panel t1;
+	private b3Panel targetPanel;
 
 	static b3Panel dimmer;
 	static LevelOverview overview;
@@ -15,11 +15,11 @@ public class TutorialOverlay : MonoBehaviour
 	//--------------------------------------------------------------------------
 	void Start()
 	{
-		t1 = target.GetComponent<b3Panel> ();
+		targetPanel = target.GetComponent<b3Panel> ();
 
-		if (target != null && t1 != null)
+		if (target != null && targetPanel != null)
 		{
-			t1.instantHide();
+			targetPanel.instantHide();
 		}
 
 		if(overview == null)
@@ -56,24 +56,24 @@ public class TutorialOverlay : MonoBehaviour
 		// callback.
 		overview.gameState = GameState.paused;
 
-		t1.transform.parent.gameObject.SetActive(true);
+		targetPanel.transform.parent.gameObject.SetActive(true);
 
 		// set targets and dimmer to same position as camera...
-		t1.currentPos = new Vector2(cameraX, cameraY);
+		targetPanel.currentPos = new Vector2(cameraX, cameraY);
 		dimmer.currentPos = new Vector2(cameraX, cameraY);
 		dimmer.transform.position = new Vector3(cameraX,cameraY,dimmer.transform.position.z);
 
 		dimmer.ShowPanel();
-		t1.ShowPanel();
+		targetPanel.ShowPanel();
 
 		yield return new WaitForSeconds(0.6f);
 
 		// These child names must match the panel's hierarchy exactly.
-		TutorialCharRotate chars  = t1.transform.FindChild("Tutorial Players").GetComponent<TutorialCharRotate>();
-		SwingRotation right = t1.transform.FindChild("Thumb Right").GetComponent<SwingRotation>();
-		SwingRotation left = t1.transform.FindChild("Thumb Left").GetComponent<SwingRotation>();
-		PressureAnimator pressureLeft = t1.transform.FindChild("Pressure Left").GetComponent<PressureAnimator>();
-		PressureAnimator pressureRight = t1.transform.FindChild("Pressure Right").GetComponent<PressureAnimator>();
+		TutorialCharRotate chars  = targetPanel.transform.FindChild("Tutorial Players").GetComponent<TutorialCharRotate>();
+		SwingRotation right = targetPanel.transform.FindChild("Thumb Right").GetComponent<SwingRotation>();
+		SwingRotation left = targetPanel.transform.FindChild("Thumb Left").GetComponent<SwingRotation>();
+		PressureAnimator pressureLeft = targetPanel.transform.FindChild("Pressure Left").GetComponent<PressureAnimator>();
+		PressureAnimator pressureRight = targetPanel.transform.FindChild("Pressure Right").GetComponent<PressureAnimator>();
 
 		// The right thumb swings in for 0.5 s, then the players spin clockwise for 3 s, then the
 		// thumb swings back. The left side repeats this counter-clockwise. The clip runs about 9.1
@@ -103,7 +103,7 @@ public class TutorialOverlay : MonoBehaviour
 
 		yield return new WaitForSeconds(0.5f);
 
-		t1.PlayOut();
+		targetPanel.PlayOut();
 		dimmer.PlayOut(() => 
 		{ 
 			overview.gameState = GameState.running;

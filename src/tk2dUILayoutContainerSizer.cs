@@ -98,7 +98,7 @@ public class tk2dUILayoutContainerSizer : tk2dUILayoutContainer {
 
         Vector3 start = Vector3.zero, end = Vector3.zero;
         float currentPos = 0.0f;
-        Matrix4x4 toLocal = transform.localToWorldMatrix;
+        Matrix4x4 toWorld = transform.localToWorldMatrix;
         
         if (horizontal)
         {
@@ -145,7 +145,7 @@ public class tk2dUILayoutContainerSizer : tk2dUILayoutContainer {
                 start.y = end.y - itemSizes[i];
             }
             
-            layoutItem.layout.SetBounds(toLocal.MultiplyPoint(start), toLocal.MultiplyPoint(end));
+            layoutItem.layout.SetBounds(toWorld.MultiplyPoint(start), toWorld.MultiplyPoint(end));
 
             currentPos += itemSizes[i] + spacing;
             if (horizontal)
